@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class AchievementDataHolder : MonoBehaviour
+{
+    public Dictionary<AchievementData.AchievementName, AchievementData> Entries { get; set; }
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class AutoZoomDisableInfo : MonoBehaviour
+{
+	public GameObject autoZoomDisableInfoText;
+	bool canShowInfoText;
+	void Start()
+	{
+		CutsceneController.onIngameControlledCutsceneStarted += () =>
+		{
+			canShowInfoText = true;
+		};
+		// When the controlled cutscene stops, the hint is hidden and key presses no longer show
+		// it.
+		CutsceneController.onIngameControlledCutsceneStopped += onIngameControlledCutsceneStarted;
+	}
+	void Update()
+	{
+		if (Input.anyKey && canShowInfoText)
+		{
+			autoZoomDisableInfoText.SetActive(true);
+		}
+	}
+	void onIngameControlledCutsceneStarted()
+	{
+		canShowInfoText = false;
+		autoZoomDisableInfoText.SetActive(false);
+	}
+}

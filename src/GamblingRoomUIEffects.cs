@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shows pooled text effects for coins won on the gambling reels.
+/// </summary>
+public class GamblingRoomUIEffects : MonoBehaviour
+{
+    public ObjectPool gamblingCoinRewardValueEffectPool;
+    public Transform[] effectPositions;
+
+    private void Start()
+    {
+
+    }
+
+    public void OnCoinRewardEarned(BigInteger value)
+    {
+        GameObject obj;
+        gamblingCoinRewardValueEffectPool.TryGetNextObject(out obj);
+
+        // The newest active effect picks a position slot; beyond the slot count it reuses the last
+        // one, and with none active the first.
+        int activePoolPosition = Mathf.Clamp(gamblingCoinRewardValueEffectPool.ActiveObjectCount() - 1, 0,  effectPositions.Length - 1);
+
+        // The return value of TryGetNextObject is ignored, so obj is used even if the pool gave
+        // nothing.
+        obj.transform.localPosition = effectPositions[activePoolPosition].localPosition;
+
+        var texts = obj.GetComponentsInChildren<Text>();
+        var valueStr = value.ToStringFormatted();
+
+        for (var i = 0; i < texts.Length; i++)
+        {
+            texts[i].text = valueStr;
+        }
+    }
+}

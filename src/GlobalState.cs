@@ -1,0 +1,46 @@
+using System.Runtime.Serialization;
+using System;
+
+[Serializable]
+public class GlobalState : ISerializable
+{
+    public bool restartGameOnLoad = false;
+    public bool isFirstPlaythrough = true;
+    public bool isTutorialCompleted;
+    public int sessionIndex = 1;
+    public int currentPlayThroughIndex = 1;
+
+    public GlobalState()
+    {
+
+    }
+
+    public GlobalState(SerializationInfo info, StreamingContext context)
+    {
+        isFirstPlaythrough = (bool)info.GetValue("isFirstPlaythrough", typeof(bool));
+        restartGameOnLoad = (bool)info.GetValue("restartGameOnLoad", typeof(bool));
+        isTutorialCompleted = (bool)info.GetValue("isTutorialCompleted", typeof(bool));
+        sessionIndex = (int)info.GetValue("sessionIndex", typeof(int));
+
+        // Each load of a save with the tutorial finished counts as a new session.
+        if (isTutorialCompleted)
+        {
+            sessionIndex++;
+        }
+
+        // Saves older than 102 lack this key, so they start at playthrough 1.
+        if (GameState.serializationVersion >= 102)
+            currentPlayThroughIndex = (int)info.GetValue("currentPlayThroughIndex", typeof(int));
+        else
+            currentPlayThroughIndex = 1;
+    }
+
+    public void GetObjectData(SerializationInfo info, StreamingContext context)
+    {
+        info.AddValue("isFirstPlaythrough", isFirstPlaythrough);
+        info.AddValue("restartGameOnLoad", restartGameOnLoad);
+        info.AddValue("isTutorialCompleted", isTutorialCompleted);
+        info.AddValue("sessionIndex", sessionIndex);
+        info.AddValue("currentPlayThroughIndex", currentPlayThroughIndex);
+    }
+}
