@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks where the prestige building's effects play.
+/// </summary>
+public class PrestigeRoomEffects : MonoBehaviour {
+}

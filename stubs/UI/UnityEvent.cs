@@ -1,0 +1,39 @@
+// Stand-in for Unity's UnityEngine.Events: UnityAction delegates and UnityEvent with runtime listeners.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	[System.Serializable]
+	public class UnityEvent
+	{
+		private readonly List<UnityAction> listeners = new List<UnityAction>();
+
+		public void AddListener(UnityAction call) { listeners.Add(call); }
+
+		public void RemoveAllListeners() { listeners.Clear(); }
+
+		/// <summary>Calls the listeners registered when the call starts, in the order they were added.</summary>
+		public void Invoke()
+		{
+			foreach (UnityAction call in listeners.ToArray())
+				call();
+		}
+	}
+
+	[System.Serializable]
+	public abstract class UnityEvent<T0>
+	{
+		private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+
+		public void Invoke(T0 arg0)
+		{
+			foreach (UnityAction<T0> call in listeners.ToArray())
+				call(arg0);
+		}
+	}
+}
