@@ -1,0 +1,119 @@
+// The start: does the engine's part. Builds the two scenes, runs the frame loop and plays the
+// game from commands typed one a line on standard input (see README).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		if (args.Length == 3 && args[0] == "--make-gamedata")
+		{
+			MakeGameData.Run(args[1], args[2]);
+			return 0;
+		}
+		string save = "save";
+		for (int i = 0; i + 1 < args.Length; i++)
+			if (args[i] == "--save") save = args[i + 1];
+		Application.persistentDataPath = Path.GetFullPath(save);
+		Directory.CreateDirectory(Application.persistentDataPath);
+		Application.streamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+
+		Engine.RegisterScene(LevelManager.LOADING_SCREEN, LoadingScene.Build);
+		Engine.RegisterScene(LevelManager.GAME, GameScene.Build);
+		Application.LoadLevel(LevelManager.LOADING_SCREEN);
+
+		string line;
+		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#")) continue;
+			Console.WriteLine("> " + line);
+			if (words[0] == "quit") break;
+			try { Run(words); }
+			catch (Exception e) { Console.WriteLine("host: " + e.Message); }
+		}
+		// The game's own threads (saves, network time) end with the player, as on a device.
+		Environment.Exit(0);
+		return 0;
+	}
+
+	static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
+
+	static void Run(string[] w)
+	{
+		switch (w[0])
+		{
+			case "wait": Engine.Advance(Number(w[1])); break;
+			case "sleep": Thread.Sleep((int)(Number(w[1]) * 1000)); Engine.Step(); break;
+			case "pause": Engine.Pause(true); Engine.Step(); break;
+			case "resume": Engine.Pause(false); Engine.Step(); break;
+			case "tap": Touch(w[1], 0, 0, 0); break;
+			case "hold": Touch(w[1], Number(w[2]), 0, 0); break;
+			case "drag": Touch(w[1], 0.5f, Number(w[2]), Number(w[3])); break;
+			case "key":
+				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1]);
+				Engine.KeyDown(key); Engine.Step(); Engine.KeyUp(key); Engine.Step();
+				break;
+			case "click":
+				Button button = Find(w[1]).GetComponent<Button>();
+				if (!button.Press()) Console.WriteLine("host: " + w[1] + " can't be pressed");
+				Engine.Step();
+				break;
+			case "screen": Screen(); break;
+			default: Console.WriteLine("host: unknown command " + w[0]); break;
+		}
+	}
+
+	/// <summary>
+	/// A finger down where the main camera shows the object, held for the given seconds while it moves
+	/// by the given screen pixels, then lifted.
+	/// </summary>
+	static void Touch(string name, float seconds, float dx, float dy)
+	{
+		GameObject target = Find(name);
+		BoxCollider box = target.GetComponent<BoxCollider>();
+		Vector3 world = box != null ? box.bounds.center : target.transform.position;
+		Vector3 start = Camera.main.WorldToScreenPoint(world);
+		Engine.TouchDown(0, new Vector2(start.x, start.y));
+		Engine.Step();
+		int frames = Math.Max(1, (int)Math.Round(seconds * Engine.FrameRate));
+		for (int i = 1; i <= frames; i++)
+		{
+			Engine.TouchMove(0, new Vector2(start.x + dx * i / frames, start.y + dy * i / frames));
+			Engine.Step();
+		}
+		Engine.TouchUp(0);
+		Engine.Step();
+	}
+
+	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+
+	/// <summary>An active object by its path from the root, or by the end of its path.</summary>
+	static GameObject Find(string path)
+	{
+		GameObject found = Engine.Objects.FirstOrDefault(g => g.activeInHierarchy && PathOf(g.transform) == path)
+			?? Engine.Objects.FirstOrDefault(g => g.activeInHierarchy && ("/" + PathOf(g.transform)).EndsWith("/" + path));
+		if (found == null) throw new Exception("no active object " + path);
+		return found;
+	}
+
+	static void Screen()
+	{
+		foreach (GameObject g in Engine.Objects.Where(g => g.activeInHierarchy).ToList())
+		{
+			Text text = g.GetComponent<Text>();
+			if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
+				Console.WriteLine("text " + PathOf(g.transform) + ": " + text.text.Replace("\n", " | "));
+			Button button = g.GetComponent<Button>();
+			if (button != null)
+				Console.WriteLine("button " + PathOf(g.transform) + (button.CanBePressed() ? " [can press]" : " [can't press]"));
+		}
+	}
+}
