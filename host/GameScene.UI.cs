@@ -140,6 +140,7 @@ public static partial class GameScene
 		autoZoomInfo.autoZoomDisableInfoText.GetComponent<Text>().text = "Auto zoom can be turned off in the settings.";
 		var worldSavior = AddUi<WorldSaviorUI>("WorldSaviorUI", hud);
 		worldSavior.replaySuccessText = Off(Label("ReplaySuccessText", worldSavior.transform).gameObject);
+		worldSavior.replaySuccessText.GetComponent<Text>().text = "You saved the world! Your next playthrough earns more.";
 	}
 
 	static void RoomViewUi(AnimatedUIView view)
@@ -200,7 +201,8 @@ public static partial class GameScene
 		ui.gameObject.AddComponent<AudioClipPlayer>().audioClip = Clip("room_upgrade");
 		ui.pitchToAddOnUpgrade = 0.05f;
 		ui.pitchTimeoutSec = 1f;
-		ui.roomPanelContainer = Ui("Panel", ui.transform);
+		// The panel itself is the big button: start project, hire or upgrade, whichever the room offers.
+		ui.roomPanelContainer = Btn("Panel", ui.transform, ui.OnUpgradeParentButtonClicked).gameObject;
 		Transform panel = ui.roomPanelContainer.transform;
 		ui.currentLevelText = Label("LevelText", panel);
 		ui.ProductivitySlider = AddUi<Slider>("ProductivityBar", panel);
@@ -294,6 +296,7 @@ public static partial class GameScene
 	{
 		var cutscene = AddUi<CutsceneUI>("CutsceneUI", t);
 		cutscene.explosionUI = Off(Ui("ExplosionUI", cutscene.transform));
+		Label("PushText", cutscene.explosionUI.transform).text = "Push the plunger!";
 		var blast = AddUi<BlastStarterGripMover>("BlastStarter", cutscene.explosionUI.transform);
 		blast.explosionCutSceneController = game.GetComponent<ExplosionCutsceneController>();
 		blast.grip = Ui("Grip", blast.transform).transform;
@@ -301,10 +304,11 @@ public static partial class GameScene
 		blast.activationTransform = Ui("GripActivation", blast.transform).transform;
 		blast.activationTransform.localPosition = new Vector3(0, -100, 0);
 		cutscene.OutroUI = Off(Ui("OutroUI", cutscene.transform));
+		Label("OutroText", cutscene.OutroUI.transform).text = "The rocket leaves the planet";
 		var gameOver = AddUi<GameOverScreenUI>("GameOverScreen", t);
 		Btn("RateButton", gameOver.transform, gameOver.OnRateButtonPressed);
 		Btn("QuitButton", gameOver.transform, gameOver.OnQuitButtonPressed);
-		Off(gameOver);
+		game.GetComponent<OutroController>().gameOverScreen = Off(gameOver);
 	}
 
 	// ---- popups ----
@@ -361,7 +365,7 @@ public static partial class GameScene
 		cell.claimButton = Btn("ClaimButton", t, cell.OnClaim);
 		cell.achiIconImage = AddUi<Image>("Icon", t);
 		cell.tokenSpawnTarget = Ui("TokenSpawnTarget", t);
-		cell.fullStarImages = Enumerable.Range(0, AchievementData.MAX_ACHIEVEMENT_LEVEL).Select(i => Tween<TweenScale>(Ui("Star" + i, t)).gameObject).ToArray();
+		cell.fullStarImages = Enumerable.Range(0, AchievementData.MAX_ACHIEVEMENT_LEVEL).Select(i => Tween<TweenScale>(Hint("Star" + i, t)).gameObject).ToArray();
 		cell.rowAnimGlow = Off(Ui("RowGlow", t));
 		cell.rowAnimGlow.AddComponent<Animation>();
 		return ui;
@@ -505,7 +509,7 @@ public static partial class GameScene
 	static GameObject Badged(string name, Transform parent, UnityAction onClick)
 	{
 		Button button = Btn(name, parent, onClick);
-		button.gameObject.AddComponent<BadgeNotifier>().badge = Off(Ui("Badge", button.transform));
+		button.gameObject.AddComponent<BadgeNotifier>().badge = Off(Hint("Badge", button.transform));
 		return button.gameObject;
 	}
 

@@ -11,7 +11,8 @@ using UnityEngine.UI;
 /// the references, named objects, pools, prefabs and animation clips its code reads. The rooms'
 /// elements and characters are named after the game data, as the designer named them.
 /// World layout: the house's four rooms around the origin (Room0 top left, Room1 top right, Room2
-/// bottom left, Room3 bottom right), the casino at x 20, the prestige building at x -20.
+/// bottom left, Room3 bottom right), the deliveries' path along its bottom edge, the casino at x 20,
+/// the prestige building at x -20.
 /// </summary>
 public static partial class GameScene
 {
@@ -70,9 +71,7 @@ public static partial class GameScene
 	/// </summary>
 	static void Cutscenes(GameObject game)
 	{
-		Camera camera = FixedCamera("CutsceneCamera", null, -20, 0, 5);
-		camera.enabled = true;
-		camera.gameObject.tag = "MainCamera";
+		Camera camera = MainCamera(FixedCamera("CutsceneCamera", null, -20, 0, 5));
 		var controller = game.GetComponent<CutsceneController>();
 		controller.cutsceneAnimator = Anim(camera.gameObject, Enum.GetNames(typeof(CustomLevels)).Select(n => AnimClip(n, controller.customCutsceneLength))
 			.Concat(new[] { AnimClip("MeteorShot", controller.meteorShotLength), AnimClip("PrestigeLevelUp", controller.prestigeLevelUpLength) }).ToArray());
@@ -80,28 +79,33 @@ public static partial class GameScene
 		explosion.explosionAnimator = Anim(Go("Explosion", camera.transform), AnimClip("Explosion", explosion.explosionLength));
 		var outro = game.GetComponent<OutroController>();
 		outro.outroAnimator = Anim(Go("Outro", camera.transform), AnimClip("Outro", outro.outroLength));
-		outro.gameOverScreen = canvas.GetComponentInChildren<GameOverScreenUI>(true);
 		Off(camera);
 	}
 
+	/// <summary>
+	/// The main camera glides between the view cameras and zoom cameras; the world-space UI camera
+	/// follows it.
+	/// </summary>
 	static void Cameras(CameraManager cameraManager)
 	{
-		Camera main = FixedCamera("Main Camera", null, 0, 0, 5);
-		main.enabled = true;
-		main.gameObject.tag = "MainCamera";
+		Camera main = MainCamera(FixedCamera("Main Camera", null, 0, 0, 5));
 		Tween<TweenPosition>(main.gameObject);
 		Tween<TweenOrthoSize>(main.gameObject);
-		Camera worldSpaceUI = FixedCamera("WorldSpaceUICamera", main.transform, 0, 0, 5);
-		worldSpaceUI.transform.localPosition = Vector3.zero;
-		worldSpaceUI.enabled = true;
-		worldSpaceUI.depth = 1;
-		Tween<TweenOrthoSize>(worldSpaceUI.gameObject);
 		cameraManager.mainCamera = main;
-		cameraManager.worldSpaceUICamera = worldSpaceUI;
+		cameraManager.worldSpaceUICamera = FixedCamera("WorldSpaceUICamera", main.transform, 0, 0, 5);
+		cameraManager.worldSpaceUICamera.transform.localPosition = Vector3.zero;
+		Tween<TweenOrthoSize>(cameraManager.worldSpaceUICamera.gameObject);
 		cameraManager.gameViewCameras = new List<CameraManager.GameViewCamera> {
 			ViewCamera(GameViewType.ROOM, 0, 5), ViewCamera(GameViewType.GAMBLING, 20, 5),
 			ViewCamera(GameViewType.PRESTIGE, -20, 5), ViewCamera(GameViewType.COMMON, 0, 12)
 		};
+	}
+
+	static Camera MainCamera(Camera camera)
+	{
+		camera.enabled = true;
+		camera.gameObject.tag = "MainCamera";
+		return camera;
 	}
 
 	static CameraManager.GameViewCamera ViewCamera(GameViewType type, float x, float size)
@@ -162,7 +166,7 @@ public static partial class GameScene
 
 		var trophies = Add<AchievementsGFX>("Trophies", house.transform);
 		foreach (string name in Enum.GetNames(typeof(AchievementData.AchievementName)).Skip(1))
-			Go(name, trophies.transform);
+			Go(name, trophies.transform).AddComponent<Text>().text = "trophy";
 
 		var common = Add<CommonRoomEffects>("CommonRoomEffects");
 		common.projectInProgressEffect = Off(Go("ProjectInProgressEffect", common.transform));

@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Program
@@ -81,6 +82,10 @@ public static class Program
 		BoxCollider box = target.GetComponent<BoxCollider>();
 		Vector3 world = box != null ? box.bounds.center : target.transform.position;
 		Vector3 start = Camera.main.WorldToScreenPoint(world);
+		// As the event system does: a finger down on a UI object selects it and is over UI until lifted.
+		bool ui = target.GetComponent<RectTransform>() != null;
+		EventSystem.current.SetSelectedGameObject(ui ? target : null);
+		EventSystem.current.pointerOverGameObject = ui;
 		Engine.TouchDown(0, new Vector2(start.x, start.y));
 		Engine.Step();
 		int frames = Math.Max(1, (int)Math.Round(seconds * Engine.FrameRate));
@@ -91,15 +96,22 @@ public static class Program
 		}
 		Engine.TouchUp(0);
 		Engine.Step();
+		EventSystem.current.pointerOverGameObject = false;
 	}
 
 	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
-	/// <summary>An active object by its path from the root, or by the end of its path.</summary>
+	/// <summary>
+	/// An active object by its path from the root, or by the end of its path; PATH#N is the Nth (from 0)
+	/// of the objects with that path, in the order the screen lists them.
+	/// </summary>
 	static GameObject Find(string path)
 	{
-		GameObject found = Engine.Objects.FirstOrDefault(g => g.activeInHierarchy && PathOf(g.transform) == path)
-			?? Engine.Objects.FirstOrDefault(g => g.activeInHierarchy && ("/" + PathOf(g.transform)).EndsWith("/" + path));
+		int hash = path.LastIndexOf('#'), n = 0;
+		if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n)) path = path.Substring(0, hash);
+		var active = Engine.Objects.Where(g => g.activeInHierarchy).ToList();
+		GameObject found = active.Where(g => PathOf(g.transform) == path).ElementAtOrDefault(n)
+			?? active.Where(g => ("/" + PathOf(g.transform)).EndsWith("/" + path)).ElementAtOrDefault(n);
 		if (found == null) throw new Exception("no active object " + path);
 		return found;
 	}
@@ -114,6 +126,9 @@ public static class Program
 			Button button = g.GetComponent<Button>();
 			if (button != null)
 				Console.WriteLine("button " + PathOf(g.transform) + (button.CanBePressed() ? " [can press]" : " [can't press]"));
+			Slider slider = g.GetComponent<Slider>();
+			if (slider != null)
+				Console.WriteLine("slider " + PathOf(g.transform) + ": " + slider.value + "/" + slider.maxValue);
 		}
 	}
 }

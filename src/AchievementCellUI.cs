@@ -42,11 +42,10 @@ public class AchievementCellUI : MonoBehaviour {
             fullStarImages[i].SetActive(showStar);
 
             if(isAfterOnClaim && showStar) {
-                // After a claim, only the newly earned star is animated. At max level that is
-                // index Level; otherwise it is Level - 1. The flag is cleared so that later
+                // After a claim, only the newly earned star is animated: index Level - 1, so the
+                // last claim (Level 6) animates star 5. The flag is cleared so that later
                 // refreshes do not replay it.
-                if ((state.IsMaxLevelClaimed() && i == (int) state.Level) ||
-                    (!state.IsMaxLevelClaimed() && i == (int) state.Level - 1)) {
+                if (i == (int) state.Level - 1) {
                     AnimateNewStar(fullStarImages[i]);
                     isAfterOnClaim = false;
                 }

@@ -11,7 +11,7 @@ public class GamblingRoomUIEffects : MonoBehaviour
 
     private void Start()
     {
-
+        GamblingRoomController.onCoinRewardEarned += OnCoinRewardEarned;
     }
 
     public void OnCoinRewardEarned(BigInteger value)

@@ -69,8 +69,9 @@ public class RoomLevelUpUIEffect : MonoBehaviour
 		}
 
 		progressTime = 0;
+		// The shrink aims at zero without touching targetScale, so a level-up during it still has
+		// a size to grow back to.
 		startingScale = transform.localScale;
-		targetScale = Vector3.zero;
 
 		while(Vector3.zero != transform.localScale)
 		{
@@ -86,7 +87,7 @@ public class RoomLevelUpUIEffect : MonoBehaviour
 				yield break;
 			}
 
-			transform.localScale = Vector3.Lerp(startingScale, targetScale, progressTime / scaleTime);
+			transform.localScale = Vector3.Lerp(startingScale, Vector3.zero, progressTime / scaleTime);
 		}
 
 		gameObject.SetActive(false);
