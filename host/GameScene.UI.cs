@@ -41,6 +41,10 @@ public static partial class GameScene
 		PrestigeUi(prestige.transform);
 		CutsceneUi(cutscene.transform, game);
 		Tutorial();
+		// The title over the opening scene, gone with the first input after its block time.
+		var title = Label("TitleOverlay", canvas);
+		title.text = "Tap anywhere to play";
+		title.gameObject.AddComponent<DestroyOnAnyInput>();
 	}
 
 	/// <summary>
@@ -65,6 +69,9 @@ public static partial class GameScene
 		foreach (FieldInfo field in type.GetFields().Where(f => f.FieldType == typeof(GameObject)))
 			field.SetValue(step, Off(Hint(field.Name, prefab.transform)));
 		Btn("SkipButton", prefab.transform, () => TutorialController.instance.SkipCurrentStep());
+		if (type == typeof(T00100_BasicRoomMechanicsTutorialStep))
+			prefab.AddComponent<TutorialStepUI>().tutorialUIElements = new[] {
+				new TutorialUIElement { image = AddUi<Image>("Pointer", prefab.transform), targetTransformName = "Room0" } };
 		return prefab;
 	}
 
@@ -121,7 +128,7 @@ public static partial class GameScene
 		offlineSound.stopClip = Clip("coins_stop");
 
 		var specialOffer = AddUi<SpecialOfferUI>("SpecialOfferUI", hud);
-		specialOffer.specialOfferChance = 50f;
+		specialOffer.specialOfferChance = 100f;
 		specialOffer.specialOfferButton = Off(Btn("SpecialOfferButton", specialOffer.transform, game.GetComponent<InAppController>().CollectSpecialOffer)).transform;
 
 		var boosts = AddUi<TemporaryBoostUI>("TemporaryBoostUI", hud);
@@ -135,7 +142,7 @@ public static partial class GameScene
 		boosts.boostWidgetPrefab = BoostWidgetPrefab();
 		boosts.tempBoostStartedFireworksPSPrefab = fireworksPrefab;
 
-		var autoZoomInfo = AddUi<AutoZoomDisableInfo>("AutoZoomDisableInfo", hud);
+		var autoZoomInfo = AddUi<AutoZoomDisableInfo>("AutoZoomDisableInfo", canvas);
 		autoZoomInfo.autoZoomDisableInfoText = Off(Label("AutoZoomDisableInfoText", autoZoomInfo.transform).gameObject);
 		autoZoomInfo.autoZoomDisableInfoText.GetComponent<Text>().text = "Auto zoom can be turned off in the settings.";
 		var worldSavior = AddUi<WorldSaviorUI>("WorldSaviorUI", hud);
@@ -290,6 +297,10 @@ public static partial class GameScene
 		ui.upgradeButtonGlows = ui.upgradeButtons.Select(b => { Tween<TweenScale>(b.gameObject); return Off(Ui("Glow", b.transform)); }).ToArray();
 		var effects = AddUi<PrestigeRoomUIEffects>("PrestigeRoomUIEffects", t);
 		effects.prestigeBoostValueEffectPool = Pool("BoostValues", effects.transform, 3, true);
+		var info = AddUi<Animator>("PrestigeInfo", t).gameObject.AddComponent<BasicInfoUI>();
+		Label("InfoText", info.transform).text = "Upgrade the building with chips: every level multiplies your coins.";
+		Btn("CloseButton", info.transform, info.Close);
+		Btn("PrestigeInfoButton", t, info.Open);
 	}
 
 	static void CutsceneUi(Transform t, GameObject game)
@@ -378,6 +389,7 @@ public static partial class GameScene
 		shop.fadeSpeed = 0.5f;
 		Transform panel = shop.inAppPanel = PopupPanel("InAppPanel", shop.transform);
 		Btn("CloseButton", panel, () => shop.ShowInAppPanel(false));
+		Btn("MockTokensButton", panel, () => shop.BuyTokensMock(InAppAssets.pack1TokenAmount));
 		shop.HeaderText = Label("HeaderText", panel);
 		var scroll = AddUi<ScrollRect>("ScrollView", panel);
 		shop.ScrollView = scroll.transform;
@@ -422,8 +434,12 @@ public static partial class GameScene
 		ui.autoZoomOnButton = Btn("AutoZoomOnButton", panel, ui.OnAutoZoomButtonPressed).gameObject;
 		ui.autoZoomOffButton = Btn("AutoZoomOffButton", panel, ui.OnAutoZoomButtonPressed).gameObject;
 		ui.androidGameServicesButton = AddUi<Button>("GameServicesButton", panel);
-		ui.iOSGameServicesButton = Off(AddUi<Button>("iOSGameServicesButton", panel));
+		ui.iOSGameServicesButton = AddUi<Button>("iOSGameServicesButton", panel);
+		ui.iOSGameServicesButton.gameObject.AddComponent<ActivationByPlatform>().activeOnIOS = true;
 		Btn<InAppUI_Restore>("RestorePurchasesButton", panel, r => r.Restore_InApp_Purchases);
+		var intro = Btn<FullScreenVideoPlayer>("IntroVideoButton", panel, v => () => v.Play(true));
+		intro.videoPath = "intro.mp4";
+		intro.onVideoFinished.Add(new EventDelegate(AnalyticsManager.LogWatchedFullIntro));
 
 		Gated("RateButton", panel, gate).onSuccess.Add(new EventDelegate(game.GetComponent<OpenAppPage>().Open));
 		var website = Gated("WebsiteButton", panel, gate);
@@ -452,7 +468,8 @@ public static partial class GameScene
 
 		var quit = game.AddComponent<EscapeKeyPressHandler>();
 		quit.quitQuestionPanel = PopupPanel("QuitQuestionPanel", canvas).gameObject;
-		Label("QuestionText", quit.quitQuestionPanel.transform).text = "Do you want to quit?";
+		Label("QuestionText", quit.quitQuestionPanel.transform);
+		quit.quitQuestionPanel.AddComponent<RandomText>().randomTextPool = new[] { "Do you want to quit?", "Leaving already?", "Quit the game?" };
 		quit.quitButton = AddUi<Button>("QuitButton", quit.quitQuestionPanel.transform);
 		quit.cancelButton = AddUi<Button>("CancelButton", quit.quitQuestionPanel.transform);
 	}

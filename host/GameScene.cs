@@ -125,10 +125,19 @@ public static partial class GameScene
 		return camera;
 	}
 
+	/// <summary>
+	/// A zoom camera with the loop that plays while it is on; the casino's cameras share one.
+	/// </summary>
+	static Camera Looping(Camera camera, AudioClip loop)
+	{
+		camera.gameObject.AddComponent<AudioClipPlayer>().audioClip = loop;
+		return camera;
+	}
+
 	static void World(GameObject game)
 	{
 		GameObject house = Go("HouseCenter");
-		GameObject guest1 = Guest("Guest1"), guest2 = Guest("Guest2");
+		GameObject guest1 = Guest("CharacterGreasyGus"), guest2 = Guest("Guest2");
 		roomZoomCameras = new List<ZoomButton.ZoomCamera>();
 		casinoZoomCameras = new List<ZoomButton.ZoomCamera>();
 		for (int id = 0; id < RoomData.ROOM_COUNT; id++)
@@ -147,9 +156,9 @@ public static partial class GameScene
 			effects.productivityRewardEffect = Off(Go("ProductivityRewardEffect", effects.transform));
 			effects.productivityRewardInProgressEffect = Off(Go("ProductivityRewardInProgressEffect", effects.transform));
 			Walkable(gfx, 4f, id == 1 ? new List<GameObject> { guest1, guest2 } : new List<GameObject>());
-			roomZoomCameras.Add(new ZoomButton.ZoomCamera { id = id, camera = FixedCamera("ZoomCamera", room.transform, 0, 0, 2.5f) });
+			roomZoomCameras.Add(new ZoomButton.ZoomCamera { id = id, camera = Looping(FixedCamera("ZoomCamera", room.transform, 0, 0, 2.5f), Clip("room" + id + "_loop")) });
 		}
-		garageZoomCamera = FixedCamera("GarageZoomCamera", house.transform.Find("Room1"), 2, -1, 1.5f);
+		garageZoomCamera = Looping(FixedCamera("GarageZoomCamera", house.transform.Find("Room1"), 2, -1, 1.5f), Clip("garage_loop"));
 		GameObject boss = Go("BossComputer", house.transform.Find("Room1"), 2, 0);
 		boss.tag = Tag.BossComputer.ToString();
 		boss.AddComponent<StaticCharacterAI>().canWork = true;
@@ -184,8 +193,9 @@ public static partial class GameScene
 		Add<RoomCharacters>("RoomCharacters", casino.transform).characterPrefabs =
 			data.characterDatas.Where(c => c.gameViewType == GameViewType.GAMBLING).Select(c => Staff(c.name)).ToList();
 		Walkable(casino, 8f, new List<GameObject>());
+		AudioClip casinoLoop = Clip("casino_loop");
 		for (int i = 0; i < 3; i++)
-			casinoZoomCameras.Add(new ZoomButton.ZoomCamera { id = i, camera = FixedCamera("ZoomCamera" + i, casino.transform, 6 * i - 6, 0, 2.5f) });
+			casinoZoomCameras.Add(new ZoomButton.ZoomCamera { id = i, camera = Looping(FixedCamera("ZoomCamera" + i, casino.transform, 6 * i - 6, 0, 2.5f), casinoLoop) });
 
 		var prestige = Add<PrestigeRoomGFX>("PrestigeRoomGFX");
 		prestige.transform.position = new Vector3(-20, 0, 0);
@@ -259,7 +269,8 @@ public static partial class GameScene
 	}
 
 	/// <summary>
-	/// A guest wandering between the rooms, sitting on sofas.
+	/// A guest wandering between the rooms, sitting on sofas. One is named after the first project's
+	/// character, so it goes to the garage and stays while a project of that character runs.
 	/// </summary>
 	static GameObject Guest(string name)
 	{

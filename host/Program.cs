@@ -129,6 +129,19 @@ public static class Program
 			Slider slider = g.GetComponent<Slider>();
 			if (slider != null)
 				Console.WriteLine("slider " + PathOf(g.transform) + ": " + slider.value + "/" + slider.maxValue);
+			UILabel label = g.GetComponent<UILabel>();
+			if (label != null && !string.IsNullOrEmpty(label.text))
+				Console.WriteLine("text " + PathOf(g.transform) + ": " + label.text);
+			// A panel's animator opens it while its IsOpen bool is set, as the open and close clips do.
+			Animator animator = g.GetComponent<Animator>();
+			if (animator != null && animator.GetBool("IsOpen"))
+				Console.WriteLine("open " + PathOf(g.transform));
+			foreach (AudioSource source in g.GetComponents<AudioSource>().Where(s => s.enabled && s.isPlaying))
+				Console.WriteLine("sound " + PathOf(g.transform) + ": " + source.clip.name + " volume " + source.volume.ToString("0.##", CultureInfo.InvariantCulture));
 		}
+		Camera camera = Camera.main;
+		if (camera != null)
+			Console.WriteLine("camera " + PathOf(camera.transform) + ": " + string.Join(" ", new[] { camera.transform.position.x, camera.transform.position.y,
+				camera.orthographicSize }.Select(v => v.ToString("0.##", CultureInfo.InvariantCulture))));
 	}
 }

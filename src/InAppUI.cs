@@ -234,7 +234,7 @@ public class InAppUI : MonoBehaviour
     /// <param name="price"></param>
     public void SetPriceText(string itemID, string price, bool discount)
     {
-        // Unknown ids fall through with index 0, so they overwrite the first text.
+        // Ids that have no text in this list (the other list's packs, the special offer) are skipped.
         int textIndex = 0;
 
         if(!discount)
@@ -259,7 +259,7 @@ public class InAppUI : MonoBehaviour
                     textIndex = 4;
                     break;
                 default:
-                    break;
+                    return;
             }
 
             offerAmountTexts[textIndex].text = price;   //MainText
@@ -286,7 +286,7 @@ public class InAppUI : MonoBehaviour
                     textIndex = 4;
                     break;
                 default:
-                    break;
+                    return;
             }
             specialOfferTitleTexts[textIndex].text = price; //DiscountText
         }

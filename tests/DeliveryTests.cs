@@ -19,7 +19,7 @@ public class DeliveryTests
 		Assert.Contains("text Canvas/RoomView/TokenText: " + (flamingo ? 1 : 3), output);
 		// Gone after its stay and not back within the cooldown; the next one, untapped, is missed.
 		Assert.Equal(3, output.Split("host: no active object").Length - 1);
-		Assert.Single(output.Split('\n'), l => l.Contains("TokenDeliveryMissed:"));
+		Assert.True(output.IndexOf("TokenDeliveryMissed:") > output.IndexOf("> wait 520"));
 		Assert.DoesNotContain("AdContainer", output);
 	}
 
@@ -34,6 +34,7 @@ public class DeliveryTests
 		});
 		Application.LoadLevel(1);
 		Engine.Step();
+		InAppPurchaseEventHandler.no_Ads = false;
 		string results = "";
 		AdManager.OnVideoAdSuccess success = () => results += "S";
 		AdManager.OnVideoAdSkipped skipped = () => results += "K";

@@ -51,6 +51,7 @@ namespace Soomla.Store
 		/// <summary>Restores the market's purchases: there are none to restore.</summary>
 		public static void RefreshInventory()
 		{
+			Console.WriteLine("[Soomla] restore purchases: none to restore");
 			StoreEvents.RestoreTransactionsStarted();
 			StoreEvents.RestoreTransactionsFinished(true);
 		}
