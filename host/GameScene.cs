@@ -151,6 +151,10 @@ public static partial class GameScene
 			var elements = Add<RoomElementsWithPanic>("RoomElements", room.transform);
 			foreach (string element in Union(levels.Select(l => l.activeGFX)))
 				Go(element, elements.transform);
+			// A decoration character in the first element: works with productivity, panics in cutscene clips.
+			GameObject worker = Go("DecorationWorker", elements.transform.GetChild(0));
+			worker.AddComponent<StaticCharacterAI>().canWork = true;
+			Anim(Go("Body", worker.transform), AnimClip("Idle", 2f), AnimClip("Working", 1f));
 			Add<RoomCharacters>("RoomCharacters", room.transform).characterPrefabs = Union(levels.Select(l => l.availableCharacters)).Select(Staff).ToList();
 			var effects = Add<RoomEffects>("RoomEffects", room.transform);
 			effects.productivityRewardEffect = Off(Go("ProductivityRewardEffect", effects.transform));

@@ -79,12 +79,13 @@ public class TutorialTests
 	[Fact]
 	public void SkipGivesWhatTheStepGivesAndMovesOn()
 	{
-		string[] s = Play(Host.NewSave(), new[] { "wait 5", "screen", "click SkipButton", "screen" }).Split("> screen");
+		string output = Play(Host.NewSave(), new[] { "wait 5", "screen", "click SkipButton", "screen" });
+		string[] s = output.Split("> screen");
 
 		Assert.Contains("T00100_BasicRoomMechanicsTutorialStep(Clone)/SkipButton [can press]", s[1]);
 		// Half the prestige upgrade's 200.
 		Assert.Equal(Number(s[1], "CoinText") + 100, Number(s[2], "CoinText"));
-		Assert.Contains("TutorialStepCompletion:100", s[2]);
+		Assert.Contains("> click SkipButton\n[GameAnalytics] design: TutorialStepCompletion:100", output);
 		Assert.DoesNotContain("T00100", s[2]);
 		Assert.Contains("text Canvas/Tutorial/T00200_RoomOverchargeTutorialStep(Clone)/t00200_RoomOvercharge_0_FillProductivity", s[2]);
 	}
@@ -95,7 +96,7 @@ public class TutorialTests
 		const string prestigeHint = "text Canvas/Tutorial/PrestigeConditionalTutorial", projectHint = "text Canvas/Tutorial/ProjectConditionalTutorial";
 		string[] leaveTwice = { "click PrestigeViewButton", "click RoomViewButton", "click PrestigeViewButton", "click RoomViewButton" };
 		string[] failProject = { "click RoomUI1/Panel/Info/StartProjectButton", "wait 61" };
-		string[] s = Play(Host.NewSave(), new[] { "wait 5" }, Times(12, "click SkipButton"), new[] { "wait 10" },
+		string[] s = Play(Host.NewSave(), new[] { "wait 5" }, Times(11, "click SkipButton"), new[] { "wait 10" },
 			leaveTwice, new[] { "screen", "click PrestigeViewButton", "screen", "click UpgradeButton", "screen", "wait 7", "click RoomViewButton", "wait 40" },
 			leaveTwice, new[] { "click PrestigeViewButton", "screen", "click RoomViewButton", "click InfoButton" },
 			Times(2, "click RoomUI1/Panel/Info/UpgradeButton"), failProject, new[] { "screen" }, failProject, new[] { "screen" },
