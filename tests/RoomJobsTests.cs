@@ -108,22 +108,22 @@ public class RoomJobsTests
 	[Fact]
 	public void ProjectCompletesWithItsRewardThenTwoFailsShowTheHint()
 	{
-		string[] s = Play(Start, Times(11, "click SkipButton"), "click InfoButton", "screen",
-			Times(2, "click RoomUI1/Panel/Info/UpgradeButton"), "click RoomUI1/Panel", "wait 1", "screen",
-			Times(19, "tap Room1"), "screen", "tap Room1", "screen",
+		string[] s = Play(Start, Times(11, "click SkipButton"), "click InfoButton", "screen", "wait 6",
+			Times(3, "click RoomUI1/Panel/Info/UpgradeButton"), "wait 4", "click RoomUI1/Panel", "wait 1", "screen",
+			Times(14, "tap Room1"), "screen", "tap Room1", "screen",
 			Times(2, "click RoomUI0/Panel/Info/UpgradeButton"), "click RoomUI0/Panel/Info/StartProjectButton", "wait 61", "screen",
 			"click RoomUI0/Panel/Info/StartProjectButton", "wait 61", "screen");
 
-		Assert.Contains("ProjectUI/Inactive/RequirementText: NEXT PROJECT IN Garage LVL 3\n", s[1]);
+		Assert.Contains("ProjectUI/Inactive/RequirementText: NEXT PROJECT IN Garage LVL 4\n", s[1]);
 		Assert.DoesNotContain("StartProjectButton", s[1]);
 		Assert.Contains("ProjectUI/Active/NameText: Change the oil\n", s[2]);
 		Assert.Contains("ProjectUI/Active/RemainingTimeText: 5", s[2]);
 		Assert.Contains("RoomUI1/Panel/Info/StartProjectButton [can't press]", s[2]);
 		// The taps went to the project, then the goal 100 paid 100 * 150 / 100.
-		Assert.True(Coins(s[3]) - Coins(s[2]) < 19 * 5);
+		Assert.True(Coins(s[3]) - Coins(s[2]) < 14 * 7);
 		Assert.Equal(Coins(s[3]) + 150, Coins(s[4]));
 		Assert.Contains("ProjectUI/Inactive/NameText: Fix the coffee machine\n", s[4]);
-		Assert.Contains("RoomUI1/Panel/Info/UpgradeButton/UpgradeCostText: 84\n", s[4]);
+		Assert.Contains("RoomUI1/Panel/Info/UpgradeButton/UpgradeCostText: 122\n", s[4]);
 		Assert.Contains("RoomUI0/Panel/Info/StartProjectButton [can press]", s[5]);
 		Assert.DoesNotContain("ProjectConditionalTutorial", s[5]);
 		Assert.Contains("text Canvas/Tutorial/ProjectConditionalTutorial: ", s[6]);

@@ -42,18 +42,16 @@ public class TutorialTests
 		string output = Play(Host.NewSave(),
 			new[] { "wait 5" }, Times(6, "tap Room0"), new[] { "hold Room1 3", "wait 3" },
 			new[] { "click PrestigeViewButton", "wait 2", "click UpgradeButton", "wait 7", "click RoomViewButton", "wait 9" },
-			// Room 1 stops at level 3 until the first project, which needs that level, is done.
-			new[] { "click InfoButton", "click RoomUI1/Panel/Info/UpgradeButton", "click RoomUI1/Panel/Info/UpgradeButton",
-				"click RoomUI1/Panel/Info/StartProjectButton" }, Times(20, "tap Room1"), new[] { "click RoomUI1/Panel/Info/UpgradeButton" },
-			new[] { "click RoomUI0/Panel/Info/UpgradeButton", "click RoomUI0/Panel/Info/UpgradeButton",
-				"click RoomUI0/Panel/Info/StartProjectButton" }, Times(21, "tap Room0"),
+			// Room 1 to level 4 (taps pay the third upgrade), where the first project then starts.
+			Times(2, "click RoomUI1/Panel/Info/UpgradeButton").Prepend("click InfoButton"), Times(6, "tap Room1"),
+			new[] { "click RoomUI1/Panel/Info/UpgradeButton", "click RoomUI1/Panel/Info/StartProjectButton" }, Times(15, "tap Room1"),
 			new[] { "tap Mailman(Clone)", "click GamblingViewButton", "wait 2", "click Reel1/GambleButton", "wait 4", "click RoomViewButton", "wait 1",
 				"click BoostWidget(Clone)", "wait 30", "click CharactersButton", "click CharacterBoostCell(Clone)/UpgradeButton",
 				"click CharacterBoostPanel/CloseButton", "click RoomZoomButton", "tap Room0", "wait 5",
 				"click SettingsButton", "click GameServicesButton", "screen" });
 
 		Assert.Equal(new[] { "0 wait 5", "50 wait 5", "100 hold Room1 3", "200 hold Room1 3", "300 click UpgradeButton",
-			"400 click RoomUI1/Panel/Info/UpgradeButton", "500 tap Room0", "600 tap Mailman(Clone)", "700 click Reel1/GambleButton",
+			"400 click RoomUI1/Panel/Info/UpgradeButton", "500 tap Room1", "600 tap Mailman(Clone)", "700 click Reel1/GambleButton",
 			"800 click BoostWidget(Clone)", "900 click CharacterBoostCell(Clone)/UpgradeButton", "1000 click RoomZoomButton", "2000 tap Room0" },
 			Completions(output));
 		// The spin paid the fixed row's boost, which T00800 started.
@@ -99,7 +97,7 @@ public class TutorialTests
 		string[] s = Play(Host.NewSave(), new[] { "wait 5" }, Times(11, "click SkipButton"), new[] { "wait 10" },
 			leaveTwice, new[] { "screen", "click PrestigeViewButton", "screen", "click UpgradeButton", "screen", "wait 7", "click RoomViewButton", "wait 40" },
 			leaveTwice, new[] { "click PrestigeViewButton", "screen", "click RoomViewButton", "click InfoButton" },
-			Times(2, "click RoomUI1/Panel/Info/UpgradeButton"), failProject, new[] { "screen" }, failProject, new[] { "screen" },
+			Times(3, "click RoomUI1/Panel/Info/UpgradeButton").Append("wait 4"), failProject, new[] { "screen" }, failProject, new[] { "screen" },
 			new[] { "click RoomUI1/Panel/Info/StartProjectButton", "screen", "wait 61" }, failProject, new[] { "screen" }).Split("> screen");
 
 		Assert.DoesNotContain(prestigeHint, s[1]);
