@@ -80,9 +80,7 @@ public class AchievementTests
 	[Fact]
 	public void StateCompletesClaimsLevelByLevelAndStopsAtTheMaxLevel()
 	{
-		string assets = Directory.CreateTempSubdirectory().FullName;
-		MakeGameData.Run(Path.Combine(AppContext.BaseDirectory, "../../../../data"), Path.Combine(assets, "Data", GameData.GAME_DATA_PATH));
-		Application.streamingAssetsPath = assets;
+		GameFiles.UseNew();
 		new GameObject("GameData").AddComponent<GameDataHolder>();
 		// OverchargeRooms: requirements 1,10,50,150,400,1000; rewards 1,2,3,5,8,12.
 		var state = new AchievementState(AchievementData.AchievementName.OverchargeRooms);

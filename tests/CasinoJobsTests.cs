@@ -4,42 +4,25 @@ using Xunit;
 /// <summary>Characters, gambling, room life and temporary boosts, played through the host.</summary>
 public class CasinoJobsTests
 {
-	/// <summary>The tutorial's next steps skipped (all 12 of a new game complete it).</summary>
-	static IEnumerable<string> Skips(int steps) { return Enumerable.Repeat(new[] { "click SkipButton", "wait 1" }, steps).SelectMany(s => s); }
-
-	/// <summary>A new game with the tutorial's first steps skipped, then the commands.</summary>
-	static string[] Skip(int steps, params string[] then) { return new[] { "wait 3" }.Concat(Skips(steps)).Concat(then).ToArray(); }
-
-	/// <summary>What each `screen` printed, in order.</summary>
-	static string[] Screens(string output)
-	{
-		return output.Split("> screen\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
-	}
-
-	static int Number(string screen, string path)
-	{
-		return int.Parse(Regex.Match(screen, Regex.Escape(path) + ": (\\d+)").Groups[1].Value);
-	}
-
 	[Fact]
 	public void HiringAndUpgradingChargeCoinsAndRaiseIncomeAndLuck()
 	{
-		string output = Host.Play(Host.NewSave(), Skip(12, "click GamblingViewButton", "click RoomViewButton", "wait 1", "screen",
+		string output = Host.Play(Host.NewSave(), Host.Skipped(12, "click GamblingViewButton", "click RoomViewButton", "wait 1", "screen",
 			"click CharactersButton", "click CharacterBoostCell(Clone)/UpgradeButton", "screen",
 			"click DoubleCoinsButton", "click DoubleCoinsButton", "click DoubleCoinsButton", "click DoubleCoinsButton", "click DoubleCoinsButton",
 			"tap CharacterLuckyLou", "click HireButton#8", "screen", "tap CharacterLuckyLou", "wait 4",
 			"click SettingsButton", "click AutoZoomOnButton", "click SettingsPanel/CloseButton",
 			"click CharactersButton", "click HireButton#8", "screen", "quit"));
-		string[] screens = Screens(output);
+		string[] screens = Host.Screens(output);
 
 		Assert.DoesNotContain("EXCEPTION", output);
 		Assert.Contains("CharactersButton/Badge", screens[0]);
-		Assert.Equal(9, Number(screens[0], "CoinPerSecondText"));
+		Assert.Equal(9, Host.Number(screens[0], "CoinPerSecondText"));
 		Assert.Equal(18, Regex.Matches(screens[1], "CharacterBoostCell\\(Clone\\)/NameText").Count);
 		Assert.DoesNotContain("CharactersButton/Badge", screens[1]);
 		Assert.Contains("CharacterBoostCell(Clone)/LevelText: Lvl 2", screens[1]);
-		Assert.InRange(Number(screens[0], "CoinText") - Number(screens[1], "CoinText"), 68 - 10, 68);
-		Assert.Equal(10, Number(screens[1], "CoinPerSecondText"));
+		Assert.InRange(Host.Number(screens[0], "CoinText") - Host.Number(screens[1], "CoinText"), 68 - 10, 68);
+		Assert.Equal(10, Host.Number(screens[1], "CoinPerSecondText"));
 		// Hiring a guest of the casino puts it in the casino, closes the panel, raises the luck and
 		// plays the cinematic with auto zoom on; with it off the HUD stays usable.
 		Assert.Single(Regex.Matches(output, "no active object CharacterLuckyLou"));
@@ -55,13 +38,13 @@ public class CasinoJobsTests
 	public void LeverPaysTheTutorialBoostThenSpinsPayTheirRewardAndTooFewTokensOpenTheOfferThenTheShop()
 	{
 		string[] spin(int tier) => new[] { "click Reel" + tier + "/GambleButton", "wait 2.6", "screen", "wait 3" };
-		string output = Host.Play(Host.NewSave(), Skip(7, "click GamblingViewButton", "wait 2", "screen",
+		string output = Host.Play(Host.NewSave(), Host.Skipped(7, "click GamblingViewButton", "wait 2", "screen",
 			"drag Lever1 0 -200", "screen",
 			"click Reel2/GambleButton", "screen", "click FreeTokensButton", "click OnceInALifePanel/CloseButton",
 			"wait 1.8", "screen", "wait 0.5", "screen", "wait 1", "screen")
-			.Concat(Skips(5)).Concat(spin(3)).Concat(spin(1)).Concat(spin(1))
+			.Concat(Host.Skips(5)).Concat(spin(3)).Concat(spin(1)).Concat(spin(1))
 			.Concat(new[] { "click Reel2/GambleButton", "screen", "quit" }).ToArray());
-		string[] screens = Screens(output);
+		string[] screens = Host.Screens(output);
 		const string sink = "GAResourceFlowTypeSink Token 1 GamblingReward:Gambling1";
 
 		Assert.DoesNotContain("EXCEPTION", output);
@@ -95,25 +78,25 @@ public class CasinoJobsTests
 	[Fact]
 	public void GuestsAndStaffLiveOnThroughTapsOverchargeAndViewChanges()
 	{
-		string output = Host.Play(Host.NewSave(), Skip(12, "wait 60", "tap Room1", "tap Room1", "tap Room1", "hold Room0 2",
+		string output = Host.Play(Host.NewSave(), Host.Skipped(12, "wait 60", "tap Room1", "tap Room1", "tap Room1", "hold Room0 2",
 			"click GamblingViewButton", "wait 30", "click RoomViewButton", "wait 120", "screen", "quit"));
 
 		Assert.DoesNotContain("EXCEPTION", output);
 		Assert.DoesNotContain("ERROR", output);
-		Assert.Contains("CurrencyUI/CoinText", Screens(output)[0]);
+		Assert.Contains("CurrencyUI/CoinText", Host.Screens(output)[0]);
 	}
 
 	[Fact]
 	public void BoostWidgetStartsRaisesItsTargetMergesAndComesBackAfterARestart()
 	{
 		string save = Host.NewSave();
-		string first = Host.Play(save, Skip(7, "click GamblingViewButton", "wait 2", "click Reel1/GambleButton", "wait 4", "screen",
+		string first = Host.Play(save, Host.Skipped(7, "click GamblingViewButton", "wait 2", "click Reel1/GambleButton", "wait 4", "screen",
 			"click BoostWidget(Clone)", "click RoomViewButton", "wait 1", "tap Room1", "tap Room1", "tap Room1", "tap Room1", "tap Room1", "tap Room1",
 			"hold Room0 1", "screen",
 			"click GamblingViewButton", "wait 2", "click Reel1/GambleButton", "wait 4", "screen", "sleep 5", "quit"));
 		string second = Host.Play(save, "wait 3", "screen", "click BoostWidget(Clone)", "wait 10", "screen", "sleep 5", "quit");
 		string third = Host.Play(save, "wait 3", "screen", "wait 22", "screen", "quit");
-		string[] screens = Screens(first).Concat(Screens(second)).Concat(Screens(third)).ToArray();
+		string[] screens = Host.Screens(first).Concat(Host.Screens(second)).Concat(Host.Screens(third)).ToArray();
 
 		Assert.DoesNotContain("EXCEPTION", first + second + third);
 		Assert.Contains("BoostWidget(Clone)/NameTextInactive: Overcharge", screens[0]);

@@ -15,10 +15,7 @@ public class CasinoRuleTests
 	static void Game()
 	{
 		if (GamblingRoomController.instance != null) return;
-		string assets = Directory.CreateTempSubdirectory().FullName;
-		MakeGameData.Run(Path.Combine(AppContext.BaseDirectory, "../../../../data"), Path.Combine(assets, "Data", GameData.GAME_DATA_PATH));
-		Application.streamingAssetsPath = assets;
-		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+		GameFiles.UseNew();
 		Engine.RegisterScene(LevelManager.GAME, GameScene.Build);
 		Output.Of(() => Application.LoadLevel(LevelManager.GAME));
 	}

@@ -7,14 +7,10 @@ using Xunit;
 [Collection("console")]
 public class GameDataTests
 {
-	static readonly string DataDir = Path.Combine(AppContext.BaseDirectory, "../../../../data");
-
 	[Fact]
 	public void ToolFileLoadsAndGivesEachCharacterItsRoomAndSpawnLevel()
 	{
-		string assets = Directory.CreateTempSubdirectory().FullName;
-		MakeGameData.Run(DataDir, Path.Combine(assets, "Data", GameData.GAME_DATA_PATH));
-		Application.streamingAssetsPath = assets;
+		GameFiles.UseNew();
 		GameData gameData = new GameData();
 		gameData.TryLoadFromStreamingAssets();
 

@@ -36,10 +36,7 @@ public class PrestigeRuleTests
 	[Fact]
 	public void BonusAddsTheWorldSaviorShareAndUpgradesNeedTheCoinsMissingAndRemindWithinItsClamp()
 	{
-		string assets = Directory.CreateTempSubdirectory().FullName;
-		MakeGameData.Run(Path.Combine(AppContext.BaseDirectory, "../../../../data"), Path.Combine(assets, "Data", GameData.GAME_DATA_PATH));
-		Application.streamingAssetsPath = assets;
-		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+		GameFiles.UseNew();
 		Load();
 
 		// Level bonus 50 %; each playthrough after the first adds 10 % on top of the whole.

@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -14,8 +13,6 @@ public class RoomJobsTests
 		return parts.SelectMany(p => p as string[] ?? new[] { (string)p }).Append("quit").ToArray();
 	}
 
-	static string[] Times(int count, string command) { return Enumerable.Repeat(command, count).ToArray(); }
-
 	/// <summary>Runs the script on a new save and gives what each `screen` printed, from 1.</summary>
 	static string[] Play(params object[] parts)
 	{
@@ -24,12 +21,7 @@ public class RoomJobsTests
 		return output.Split("> screen\n").Select(s => s.Contains("\n> ") ? s.Substring(0, s.IndexOf("\n> ")) : s).ToArray();
 	}
 
-	static int Number(string screen, string path)
-	{
-		return int.Parse(Regex.Match(screen, Regex.Escape(path) + ": (\\d+)").Groups[1].Value);
-	}
-
-	static int Coins(string screen) { return Number(screen, "CurrencyUI/CoinText"); }
+	static int Coins(string screen) { return Host.Number(screen, "CurrencyUI/CoinText"); }
 
 	[Fact]
 	public void TapPaysTheRoomAndModifiesEveryRoomThenDecaysWhenIdle()
@@ -56,25 +48,25 @@ public class RoomJobsTests
 	[Fact]
 	public void HoldingAFullRoomPaysTheOverchargeWhileProductivityDrains()
 	{
-		string[] s = Play(Start, Times(5, "tap Room1"), "screen", "hold Room0 2", "screen",
-			Times(5, "tap Room1"), "hold Room0 0.5", "screen", "wait 1", "screen");
+		string[] s = Play(Start, Host.Times(5, "tap Room1"), "screen", "hold Room0 2", "screen",
+			Host.Times(5, "tap Room1"), "hold Room0 0.5", "screen", "wait 1", "screen");
 
 		Assert.Contains("RoomUI0/Panel/ProductivityBar: 50/50\n", s[1]);
 		Assert.Contains("RoomUI0/Panel/ProductivityBar: 0/50\n", s[2]);
 		// The tap's 2, ten parts of 6, and two seconds of passive income.
 		Assert.Equal(Coins(s[1]) + 2 + 10 * 6 + 2 * 9, Coins(s[2]));
 		// Lifted after a few parts: the rest stays in the bar.
-		int left = Number(s[3], "RoomUI0/Panel/ProductivityBar");
+		int left = Host.Number(s[3], "RoomUI0/Panel/ProductivityBar");
 		Assert.InRange(left, 1, 49);
-		Assert.Equal(left, Number(s[4], "RoomUI0/Panel/ProductivityBar"));
+		Assert.Equal(left, Host.Number(s[4], "RoomUI0/Panel/ProductivityBar"));
 	}
 
 	[Fact]
 	public void UpgradeChargesRaisesTheLevelUntilTheMaxLevel()
 	{
 		const string upgrade = "click RoomUI0/Panel/Info/UpgradeButton";
-		string[] s = Play(Start, "click InfoButton", "screen", "click RoomUI0/Panel", "screen", Times(18, "click DoubleCoinsButton"),
-			"wait 0.5", upgrade, "wait 1.4", "screen", Times(27, upgrade), "screen");
+		string[] s = Play(Start, "click InfoButton", "screen", "click RoomUI0/Panel", "screen", Host.Times(18, "click DoubleCoinsButton"),
+			"wait 0.5", upgrade, "wait 1.4", "screen", Host.Times(27, upgrade), "screen");
 
 		Assert.Contains("button Canvas/RoomView/RoomUI3/Panel/Info/UpgradeButton [can't press]", s[1]);
 		Assert.Contains("RoomUI0/Panel/Info/UpgradeButton/UpgradeCostText: 20\n", s[1]);
@@ -97,21 +89,21 @@ public class RoomJobsTests
 	{
 		string[] s = Play(Start, "screen", "wait 3", "screen", "tap Room3", "screen", "wait 2", "screen");
 
-		int rate = Number(s[1], "CoinPerSecondText");
+		int rate = Host.Number(s[1], "CoinPerSecondText");
 		Assert.Equal(9, rate);
 		Assert.Equal(Coins(s[1]) + 3 * rate, Coins(s[2]));
 		Assert.Equal(Coins(s[2]) + 8, Coins(s[3]));
-		Assert.Equal(rate + 8, Number(s[3], "CoinPerSecondText"));
-		Assert.Equal(rate, Number(s[4], "CoinPerSecondText"));
+		Assert.Equal(rate + 8, Host.Number(s[3], "CoinPerSecondText"));
+		Assert.Equal(rate, Host.Number(s[4], "CoinPerSecondText"));
 	}
 
 	[Fact]
 	public void ProjectCompletesWithItsRewardThenTwoFailsShowTheHint()
 	{
-		string[] s = Play(Start, Times(11, "click SkipButton"), "click InfoButton", "screen", "wait 6",
-			Times(3, "click RoomUI1/Panel/Info/UpgradeButton"), "wait 4", "click RoomUI1/Panel", "wait 1", "screen",
-			Times(14, "tap Room1"), "screen", "tap Room1", "screen",
-			Times(2, "click RoomUI0/Panel/Info/UpgradeButton"), "click RoomUI0/Panel/Info/StartProjectButton", "wait 61", "screen",
+		string[] s = Play(Start, Host.Times(11, "click SkipButton"), "click InfoButton", "screen", "wait 6",
+			Host.Times(3, "click RoomUI1/Panel/Info/UpgradeButton"), "wait 4", "click RoomUI1/Panel", "wait 1", "screen",
+			Host.Times(14, "tap Room1"), "screen", "tap Room1", "screen",
+			Host.Times(2, "click RoomUI0/Panel/Info/UpgradeButton"), "click RoomUI0/Panel/Info/StartProjectButton", "wait 61", "screen",
 			"click RoomUI0/Panel/Info/StartProjectButton", "wait 61", "screen");
 
 		Assert.Contains("ProjectUI/Inactive/RequirementText: NEXT PROJECT IN Garage LVL 4\n", s[1]);

@@ -9,14 +9,9 @@ using Xunit;
 [Collection("console")]
 public class RoomRuleTests
 {
-	static readonly string DataDir = Path.Combine(AppContext.BaseDirectory, "../../../../data");
-
 	public RoomRuleTests()
 	{
-		string assets = Directory.CreateTempSubdirectory().FullName;
-		MakeGameData.Run(DataDir, Path.Combine(assets, "Data", GameData.GAME_DATA_PATH));
-		Application.streamingAssetsPath = assets;
-		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+		GameFiles.UseNew();
 		Engine.RegisterScene(0, () =>
 		{
 			GameObject game = new GameObject("Game");

@@ -147,10 +147,7 @@ public class SaveTests
 	[Fact]
 	public void TimeSinceWentOfflineIsZeroUntilSyncedAndNeverNegative()
 	{
-		string assets = Directory.CreateTempSubdirectory().FullName;
-		MakeGameData.Run(Path.Combine(AppContext.BaseDirectory, "../../../../data"), Path.Combine(assets, "Data", GameData.GAME_DATA_PATH));
-		Application.streamingAssetsPath = assets;
-		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+		GameFiles.UseNew();
 		Engine.RegisterScene(1, () =>
 		{
 			GameObject game = new GameObject("Game");

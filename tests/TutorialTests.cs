@@ -7,19 +7,12 @@ using Xunit;
 /// </summary>
 public class TutorialTests
 {
-	static IEnumerable<string> Times(int count, string command) { return Enumerable.Repeat(command, count); }
-
 	static string Play(string save, params IEnumerable<string>[] parts)
 	{
 		string output = Host.Play(save, parts.SelectMany(p => p).Append("quit").ToArray());
 		Assert.DoesNotContain("EXCEPTION", output);
 		Assert.DoesNotContain("host: ", output);
 		return output;
-	}
-
-	static int Number(string screen, string path)
-	{
-		return int.Parse(Regex.Match(screen, Regex.Escape(path) + ": (\\d+)").Groups[1].Value);
 	}
 
 	/// <summary>Each step that reported its completion, with the command it came in.</summary>
@@ -40,11 +33,11 @@ public class TutorialTests
 	public void NewGamePlaysEveryStepInOrderThenGameServicesSignIn()
 	{
 		string output = Play(Host.NewSave(),
-			new[] { "wait 5" }, Times(6, "tap Room0"), new[] { "hold Room1 3", "wait 3" },
+			new[] { "wait 5" }, Host.Times(6, "tap Room0"), new[] { "hold Room1 3", "wait 3" },
 			new[] { "click PrestigeViewButton", "wait 2", "click UpgradeButton", "wait 7", "click RoomViewButton", "wait 9" },
 			// Room 1 to level 4 (taps pay the third upgrade), where the first project then starts.
-			Times(2, "click RoomUI1/Panel/Info/UpgradeButton").Prepend("click InfoButton"), Times(6, "tap Room1"),
-			new[] { "click RoomUI1/Panel/Info/UpgradeButton", "click RoomUI1/Panel/Info/StartProjectButton" }, Times(15, "tap Room1"),
+			Host.Times(2, "click RoomUI1/Panel/Info/UpgradeButton").Prepend("click InfoButton"), Host.Times(6, "tap Room1"),
+			new[] { "click RoomUI1/Panel/Info/UpgradeButton", "click RoomUI1/Panel/Info/StartProjectButton" }, Host.Times(15, "tap Room1"),
 			new[] { "tap Mailman(Clone)", "click GamblingViewButton", "wait 2", "click Reel1/GambleButton", "wait 4", "click RoomViewButton", "wait 1",
 				"click BoostWidget(Clone)", "wait 30", "click CharactersButton", "click CharacterBoostCell(Clone)/UpgradeButton",
 				"click CharacterBoostPanel/CloseButton", "click RoomZoomButton", "tap Room0", "wait 5",
@@ -65,7 +58,7 @@ public class TutorialTests
 	public void QuittingMidTutorialResumesAtTheSavedStep()
 	{
 		string save = Host.NewSave();
-		string first = Play(save, new[] { "wait 5" }, Times(6, "tap Room0"), new[] { "hold Room1 3", "sleep 4" });
+		string first = Play(save, new[] { "wait 5" }, Host.Times(6, "tap Room0"), new[] { "hold Room1 3", "sleep 4" });
 		string second = Play(save, new[] { "wait 5", "screen" });
 
 		Assert.Contains("TutorialStepCompletion:200", first);
@@ -82,7 +75,7 @@ public class TutorialTests
 
 		Assert.Contains("T00100_BasicRoomMechanicsTutorialStep(Clone)/SkipButton [can press]", s[1]);
 		// Half the prestige upgrade's 200.
-		Assert.Equal(Number(s[1], "CoinText") + 100, Number(s[2], "CoinText"));
+		Assert.Equal(Host.Number(s[1], "CoinText") + 100, Host.Number(s[2], "CoinText"));
 		Assert.Contains("> click SkipButton\n[GameAnalytics] design: TutorialStepCompletion:100", output);
 		Assert.DoesNotContain("T00100", s[2]);
 		Assert.Contains("text Canvas/Tutorial/T00200_RoomOverchargeTutorialStep(Clone)/t00200_RoomOvercharge_0_FillProductivity", s[2]);
@@ -94,10 +87,10 @@ public class TutorialTests
 		const string prestigeHint = "text Canvas/Tutorial/PrestigeConditionalTutorial", projectHint = "text Canvas/Tutorial/ProjectConditionalTutorial";
 		string[] leaveTwice = { "click PrestigeViewButton", "click RoomViewButton", "click PrestigeViewButton", "click RoomViewButton" };
 		string[] failProject = { "click RoomUI1/Panel/Info/StartProjectButton", "wait 61" };
-		string[] s = Play(Host.NewSave(), new[] { "wait 5" }, Times(11, "click SkipButton"), new[] { "wait 10" },
+		string[] s = Play(Host.NewSave(), new[] { "wait 5" }, Host.Times(11, "click SkipButton"), new[] { "wait 10" },
 			leaveTwice, new[] { "screen", "click PrestigeViewButton", "screen", "click UpgradeButton", "screen", "wait 7", "click RoomViewButton", "wait 40" },
 			leaveTwice, new[] { "click PrestigeViewButton", "screen", "click RoomViewButton", "click InfoButton" },
-			Times(3, "click RoomUI1/Panel/Info/UpgradeButton").Append("wait 4"), failProject, new[] { "screen" }, failProject, new[] { "screen" },
+			Host.Times(3, "click RoomUI1/Panel/Info/UpgradeButton").Append("wait 4"), failProject, new[] { "screen" }, failProject, new[] { "screen" },
 			new[] { "click RoomUI1/Panel/Info/StartProjectButton", "screen", "wait 61" }, failProject, new[] { "screen" }).Split("> screen");
 
 		Assert.DoesNotContain(prestigeHint, s[1]);

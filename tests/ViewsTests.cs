@@ -12,18 +12,6 @@ using Xunit;
 [Collection("console")]
 public class ViewsTests
 {
-	/// <summary>A new game with its whole tutorial skipped, then the commands.</summary>
-	static string[] Skipped(params string[] then)
-	{
-		return new[] { "wait 3" }.Concat(Enumerable.Repeat(new[] { "click SkipButton", "wait 1" }, 12).SelectMany(s => s)).Concat(then).ToArray();
-	}
-
-	/// <summary>What each `screen` printed, in order.</summary>
-	static string[] Screens(string output)
-	{
-		return output.Split("> screen\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
-	}
-
 	/// <summary>A component on an object kept inactive, so no frame starts it.</summary>
 	static T Inactive<T>(string name) where T : Component
 	{
@@ -43,9 +31,9 @@ public class ViewsTests
 	public void ViewButtonsSwitchUiCameraAndPanelsAndCloseThePopups()
 	{
 		string save = Host.NewSave();
-		string[] s = Screens(Play(save, "wait 0.1", "screen", "wait 5", "screen", "click InfoButton", "click GamblingViewButton", "wait 1", "screen",
+		string[] s = Host.Screens(Play(save, "wait 0.1", "screen", "wait 5", "screen", "click InfoButton", "click GamblingViewButton", "wait 1", "screen",
 			"click SettingsButton", "click ShopButton", "screen", "click PrestigeViewButton", "wait 1", "screen", "quit"));
-		string[] next = Screens(Play(save, "wait 5", "screen", "quit"));
+		string[] next = Host.Screens(Play(save, "wait 5", "screen", "quit"));
 
 		Assert.DoesNotContain("InfoButton/Badge", s[0]);
 		Assert.Contains("open Canvas/RoomView", s[1]);
@@ -73,7 +61,7 @@ public class ViewsTests
 	[Fact]
 	public void ZoomCyclesCamerasWithLoopsAndUpgradesZoomInACutscene()
 	{
-		string[] s = Screens(Play(Host.NewSave(), Skipped("click RoomViewButton", "wait 1",
+		string[] s = Host.Screens(Play(Host.NewSave(), Host.Skipped(12, "click RoomViewButton", "wait 1",
 			"click RoomZoomButton", "wait 1", "screen", "click RoomZoomButton", "wait 1", "screen",
 			"click RoomZoomButton", "click RoomZoomButton", "click RoomZoomButton", "wait 1", "screen",
 			"click GamblingViewButton", "wait 1", "click GamblingZoomButton", "wait 1", "click GamblingZoomButton", "wait 1", "screen",
@@ -107,12 +95,12 @@ public class ViewsTests
 	public void SettingsSwitchSoundsAndAutoZoomAndAreRemembered()
 	{
 		string save = Host.NewSave();
-		string output = Play(save, Skipped("click RoomViewButton", "click SettingsButton", "screen",
+		string output = Play(save, Host.Skipped(12, "click RoomViewButton", "click SettingsButton", "screen",
 			"click MusicOnButton", "click SfxOnButton", "click AutoZoomOnButton", "click GameServicesButton", "screen",
 			"click SettingsPanel/CloseButton", "click InfoButton", "click RoomUI0/Panel/Info/UpgradeButton", "wait 0.5",
 			"click RoomUI0/Panel/Info/UpgradeButton", "wait 0.5", "click RoomUI0/Panel/Info/UpgradeButton", "wait 0.1", "screen", "quit"));
-		string[] s = Screens(output);
-		string[] next = Screens(Play(save, "wait 5", "click SettingsButton", "screen",
+		string[] s = Host.Screens(output);
+		string[] next = Host.Screens(Play(save, "wait 5", "click SettingsButton", "screen",
 			"click MusicOffButton", "click SfxOffButton", "click AutoZoomOffButton", "wait 0.1", "screen", "quit"));
 
 		Assert.Contains("sound Game/AudioManager/Music: music volume 1", s[0]);
@@ -148,7 +136,7 @@ public class ViewsTests
 			"click OnceInALifePanel/BuyButton", "wait 3", "screen", "click OnceInALifePanel/FreeTokensButton", "wait 3", "screen",
 			"click OnceInALifePanel/CloseButton", "click ShopButton", "click MockTokensButton", "wait 3", "screen",
 			"click SettingsButton", "click RestorePurchasesButton", "wait 2", "quit");
-		string[] s = Screens(output);
+		string[] s = Host.Screens(output);
 
 		Assert.Contains("text Canvas/InAppUI/InAppPanel/HeaderText: BUY PLAYING CHIPS", s[0]);
 		Assert.Contains("NormalOffers/tokens_50/PriceText: 0.00", s[0]);
@@ -196,7 +184,7 @@ public class ViewsTests
 		for (int i = 0; i < 30; i++)
 			commands.AddRange(new[] { "click WebsiteButton", "screen", "click AppleButton", "click AppleButton" });
 		string output = Play(Host.NewSave(), commands.Append("quit").ToArray());
-		string[] attempts = Screens(output);
+		string[] attempts = Host.Screens(output);
 
 		Assert.Equal(30, attempts.Length);
 		foreach (string attempt in output.Split("> click WebsiteButton").Skip(1))
@@ -215,7 +203,7 @@ public class ViewsTests
 	{
 		string output = Play(Host.NewSave(), "wait 5", "click SettingsButton", "key Escape", "screen", "key Escape", "screen",
 			"click CancelButton", "screen", "key Escape", "click QuitButton", "screen", "quit");
-		string[] s = Screens(output);
+		string[] s = Host.Screens(output);
 
 		Assert.Equal(3, s.Length);
 		Assert.DoesNotContain("SettingsPanel", s[0]);
@@ -232,7 +220,7 @@ public class ViewsTests
 		string output = Play(Host.NewSave(), "wait 0.04", "screen", "wait 1", "tap Room0", "screen", "wait 2", "tap Room0", "wait 2", "screen",
 			"click SettingsButton", "wait 0.1", "screen", "click IntroVideoButton", "click PrestigeViewButton", "click PrestigeInfoButton", "screen",
 			"click PrestigeInfo/CloseButton", "screen", "quit");
-		string[] s = Screens(output);
+		string[] s = Host.Screens(output);
 
 		Assert.Matches("text LoadingScreenTooltips: (Tap a room|Hold a full room|Upgrade rooms|Spend chips)", s[0]);
 		Assert.Contains("text Canvas/TitleOverlay: Tap anywhere to play", s[1]);
@@ -249,7 +237,7 @@ public class ViewsTests
 	[Fact]
 	public void GameEventsReachAnalytics()
 	{
-		string output = Play(Host.NewSave(), Skipped("click ShopButton", "click MockTokensButton", "click ShopButton", "click MockTokensButton",
+		string output = Play(Host.NewSave(), Host.Skipped(12, "click ShopButton", "click MockTokensButton", "click ShopButton", "click MockTokensButton",
 			"click ShopButton", "click MockTokensButton", "click ShopButton", "click MockTokensButton",
 			"click PrestigeViewButton", "wait 1", "click Casino/UpgradeButton", "wait 10",
 			"click GamblingViewButton", "wait 1", "click Reel1/GambleButton", "wait 5", "quit"));
