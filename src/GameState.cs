@@ -17,16 +17,16 @@ public class GameState : ISerializable
 {
     public const string GAME_SAVE_PATH = "save.odin";
     /// <summary>
-    /// Bump this when the save layout changes, and gate new keys on serializationVersion when
-    /// reading older saves.
+    /// Bump this when the save layout changes, and gate new keys on the version when reading older
+    /// saves.
     /// </summary>
     public const int CURRENT_VERSION = 102;
     private const bool USE_HASH = true;
     private const bool USE_ENCRYPTION = true;
     private static GameState _instance;
     /// <summary>
-    /// Static so nested states can learn, during deserialization, which version wrote the save;
-    /// GameState sets it first.
+    /// The version of the save being read. Nested states are read before GameState sets it, so
+    /// they can't rely on it.
     /// </summary>
     public static int serializationVersion = 0;
     public int version;
@@ -58,7 +58,6 @@ public class GameState : ISerializable
         // Reset before reading, so a failed read does not leave an older version in place.
         serializationVersion = 0;
         version = (int)info.GetValue("version", typeof(int));
-        // Must come before the nested reads below, since GlobalState reads keys that depend on it.
         serializationVersion = version;
         saveTime = (System.DateTime)info.GetValue("saveTime", typeof(System.DateTime));
 

@@ -28,11 +28,11 @@ public class GlobalState : ISerializable
             sessionIndex++;
         }
 
-        // Saves older than 102 lack this key, so they start at playthrough 1.
-        if (GameState.serializationVersion >= 102)
-            currentPlayThroughIndex = (int)info.GetValue("currentPlayThroughIndex", typeof(int));
-        else
-            currentPlayThroughIndex = 1;
+        // Saves older than 102 lack this key, so they start at playthrough 1. The key is looked for,
+        // since GameState's constructor, which sets serializationVersion, runs after this one.
+        foreach (SerializationEntry entry in info)
+            if (entry.Name == "currentPlayThroughIndex")
+                currentPlayThroughIndex = (int)entry.Value;
     }
 
     public void GetObjectData(SerializationInfo info, StreamingContext context)

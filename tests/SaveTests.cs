@@ -67,6 +67,20 @@ public class SaveTests
 		Assert.Contains("TutorialStepCompletion:0", damaged);
 	}
 
+	[Fact]
+	public void APlaythroughCountIsKeptByTheSaveWithItsBonus()
+	{
+		string save = Host.NewSave();
+		Host.Play(save, "wait 5", "sleep 4", "quit");
+		GameState state = Load(save);
+		state.globalState.currentPlayThroughIndex = 2;
+		state.SaveToFile();
+
+		string output = Host.Play(save, "wait 1", "screen", "quit");
+		Assert.Contains("Casino/BonusText: x1.1", output);
+		Assert.Contains("WorldSaviorButton/WorldSaviorText: 1x", output);
+	}
+
 	/// <summary>
 	/// Network time runs on from the sync by the game's clock, which the host simulates: after 10 minutes played it is
 	/// ahead of the device clock by them, less the real seconds they took.
