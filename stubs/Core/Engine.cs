@@ -254,6 +254,7 @@ namespace UnityEngine
 			if (o is GameObject go)
 			{
 				if (go.activeInHierarchy) ActivationChanged(go, false);
+				foreach (MonoBehaviour mb in go.GetComponentsInChildren<MonoBehaviour>(true)) SendOnDestroy(mb);
 				MarkDestroyed(go);
 				if ((object)go.transform.parent != null) RemoveRef(go.transform.parent.children, go.transform);
 			}
@@ -264,12 +265,16 @@ namespace UnityEngine
 				{
 					StopCoroutines(mb, x => true);
 					SendOnDisable(mb);
+					SendOnDestroy(mb);
 				}
 				c.destroyed = true;
 				RemoveRef(c.gameObject.components, c);
 			}
 			else o.destroyed = true;
 		}
+
+		/// <summary>OnDestroy, for scripts that were awoken.</summary>
+		static void SendOnDestroy(MonoBehaviour mb) { if (mb.awakeSent) Call(mb, "OnDestroy"); }
 
 		static void MarkDestroyed(GameObject go)
 		{
