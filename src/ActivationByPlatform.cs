@@ -10,6 +10,6 @@ public class ActivationByPlatform : MonoBehaviour
 	/// </summary>
 	void Start()
 	{
-		gameObject.SetActive(activeOnAndroid);
+		gameObject.SetActive(Application.platform == RuntimePlatform.IPhonePlayer ? activeOnIOS : activeOnAndroid);
     }
 }

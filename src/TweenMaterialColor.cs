@@ -50,10 +50,10 @@ public class TweenMaterialColor : UITweener
 
     static public TweenMaterialColor Begin(GameObject go, float duration, float alpha) {
         TweenMaterialColor comp = UITweener.Begin<TweenMaterialColor>(go, duration);
-        // from and to both start at the current colour, so the tween holds that colour until the
-        // caller sets to.
+        // The tween runs from the current colour to that colour with the given alpha.
         comp.from = comp.value;
         comp.to = comp.value;
+        comp.to.a = alpha;
         // With no duration, jump straight to the end value and stop updating.
         if (duration <= 0f) {
             comp.Sample(1f, true);

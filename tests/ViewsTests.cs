@@ -235,6 +235,21 @@ public class ViewsTests
 	}
 
 	[Fact]
+	public void PlatformPicksTheShownObjectsAndAMaterialTweenEndsAtItsAlpha()
+	{
+		Engine.RegisterScene(1, () => new GameObject("iOSOnly").AddComponent<ActivationByPlatform>().activeOnIOS = true);
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		try { Application.LoadLevel(1); Engine.Step(); }
+		finally { Application.platform = RuntimePlatform.Android; }
+		Assert.NotNull(GameObject.Find("iOSOnly"));
+
+		GameObject tinted = GameObject.Find("iOSOnly");
+		tinted.AddComponent<Renderer>().sharedMaterial.SetColor("_MainColor", Color.white);
+		TweenMaterialColor.Begin(tinted, 0f, 0.25f);
+		Assert.Equal(0.25f, tinted.GetComponent<Renderer>().sharedMaterial.GetColor("_MainColor").a);
+	}
+
+	[Fact]
 	public void GameEventsReachAnalytics()
 	{
 		string output = Play(Host.NewSave(), Host.Skipped(12, "click ShopButton", "click MockTokensButton", "click ShopButton", "click MockTokensButton",

@@ -13,6 +13,8 @@ namespace UnityEngine
 		public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 		public static int targetFrameRate { get; set; } = -1;
 		public static int loadedLevel { get; internal set; } = -1;
+		/// <summary>The game is built for Android; a test may set another platform.</summary>
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 
 		/// <summary>Loads at the end of the current frame (at once when called outside a frame).</summary>
 		public static void LoadLevel(int index) { Engine.RequestLoad(index); }
@@ -31,6 +33,8 @@ namespace UnityEngine
 			Engine.OpenedUrls.Add(url);
 		}
 	}
+
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 
 	public static class SystemInfo
 	{
