@@ -24,7 +24,7 @@ public abstract class GameServicesBase {
 
     /// <summary>
     /// Adds to the score the player already has: it loads the current leaderboard score and reports
-    /// that plus scoreDelta. The load result is not checked.
+    /// that plus scoreDelta (no score yet counts as 0). Nothing is reported when the load fails.
     /// </summary>
     public void AddScore(LeaderboardName leaderboardName, long scoreDelta){
         if(!Social.localUser.authenticated) return;
@@ -32,7 +32,8 @@ public abstract class GameServicesBase {
         ILeaderboard leaderBoard = Social.CreateLeaderboard();
         leaderBoard.id = gameServicesIds.GetLeaderboardId(leaderboardName);
         leaderBoard.LoadScores( (bool result) =>{
-            long score = leaderBoard.localUserScore.value;
+            if(!result) return;
+            long score = leaderBoard.localUserScore != null ? leaderBoard.localUserScore.value : 0;
             Social.ReportScore(score + scoreDelta, gameServicesIds.GetLeaderboardId(leaderboardName), OnScoreReported);
         });
     }

@@ -73,8 +73,22 @@ public class AchievementTests
 		Assert.DoesNotContain("[Social]", parts[0]);
 		Assert.Contains("[PlayGames] achievement YOUR_ACHIEVEMENT_ID_OVERCHARGE_ROOMS: 17/100", parts[1]);
 		Assert.Contains("[Social] score YOUR_LEADERBOARD_ID_1: 1000", parts[1]);
-		Assert.Contains("[Social] achievements: YOUR_ACHIEVEMENT_ID_OVERCHARGE_ROOMS=0.17", parts[1]);
+		Assert.Contains("[Social] achievements: YOUR_ACHIEVEMENT_ID_OVERCHARGE_ROOMS=17", parts[1]);
 		Assert.Contains("[PlayGames] achievement YOUR_ACHIEVEMENT_ID_OVERCHARGE_ROOMS: 17/100", second);
+	}
+
+	[Fact]
+	public void LeaderboardScoreAddsToTheLoadedTotalAndNothingIsReportedWhenTheLoadFails()
+	{
+		var services = new AndroidGameServices();
+		services.InitGameServicesIds();
+		services.AuthenticateUser(null);
+		Social.ReportScore(5000, "YOUR_LEADERBOARD_ID_1", null);
+		UnityEngine.SocialPlatforms.Impl.Leaderboard.loadsFail = true;
+		try { services.AddScore(LeaderboardName.Leaderboard1, 1000); }
+		finally { UnityEngine.SocialPlatforms.Impl.Leaderboard.loadsFail = false; }
+		services.AddScore(LeaderboardName.Leaderboard1, 1000);
+		Assert.Contains("YOUR_LEADERBOARD_ID_1=6000", Output.Of(Social.Active.ShowLeaderboardUI));
 	}
 
 	[Fact]

@@ -121,9 +121,13 @@ namespace UnityEngine.SocialPlatforms.Impl
 		public long value { get; }
 	}
 
-	/// <summary>A leaderboard of the local platform; LoadScores reads the local user's kept score.</summary>
+	/// <summary>
+	/// A leaderboard of the local platform; LoadScores reads the local user's kept score. A failed load
+	/// (a test's own call sets loadsFail, as when offline) answers false and leaves localUserScore null.
+	/// </summary>
 	public class Leaderboard : ILeaderboard
 	{
+		public static bool loadsFail;
 		readonly Local platform;
 		public Leaderboard(Local platform) { this.platform = platform; }
 		public string id { get; set; }
@@ -131,8 +135,8 @@ namespace UnityEngine.SocialPlatforms.Impl
 
 		public void LoadScores(Action<bool> callback)
 		{
-			localUserScore = new Score(platform.ScoreOf(id));
-			callback?.Invoke(true);
+			if (!loadsFail) localUserScore = new Score(platform.ScoreOf(id));
+			callback?.Invoke(!loadsFail);
 		}
 	}
 }
