@@ -65,9 +65,8 @@ public class AchievementsController : MonoBehaviour {
 		string achievementGSID = GameServicesManager.gameServices.GetAchievementID(name);
 		for (int gsAchievementIndex = 0; gsAchievementIndex < gameServicesAchievements.Length; gsAchievementIndex++) {
 			if (gameServicesAchievements[gsAchievementIndex].id == achievementGSID) {
-				// percentCompleted is multiplied by 100 to compare on the 0-100 scale of
-				// GetAchievementProgress.
-				return (float)gameServicesAchievements[gsAchievementIndex].percentCompleted * 100f;
+				// percentCompleted is on the same 0-100 scale as GetAchievementProgress.
+				return (float)gameServicesAchievements[gsAchievementIndex].percentCompleted;
 			}
 		}
 		// An achievement missing from the loaded list counts as 0, so any local progress above 0

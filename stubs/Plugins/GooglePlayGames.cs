@@ -30,13 +30,13 @@ namespace GooglePlayGames
 		public Achievement GetAchievement(string id)
 		{
 			progress.TryGetValue(id, out double done);
-			return new Achievement { CurrentSteps = (int)Math.Round(done * TotalSteps), TotalSteps = TotalSteps };
+			return new Achievement { CurrentSteps = (int)Math.Round(done / 100 * TotalSteps), TotalSteps = TotalSteps };
 		}
 
 		public void IncrementAchievement(string id, int steps, Action<bool> callback)
 		{
 			int current = Math.Min(TotalSteps, GetAchievement(id).CurrentSteps + steps);
-			progress[id] = (double)current / TotalSteps;
+			progress[id] = 100.0 * current / TotalSteps;
 			if (DebugLogEnabled) Console.WriteLine("[PlayGames] achievement " + id + ": " + current + "/" + TotalSteps);
 			callback?.Invoke(true);
 		}

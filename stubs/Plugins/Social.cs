@@ -56,8 +56,8 @@ namespace UnityEngine.SocialPlatforms
 	}
 
 	/// <summary>
-	/// The local platform. Achievement progress is kept as the fraction completed (0 to 1), which is how the
-	/// game's callers read percentCompleted.
+	/// The local platform. Achievement progress is kept as percentCompleted, from 0 to 100, as Unity's
+	/// Social API and Play Games give it.
 	/// </summary>
 	public class Local : ISocialPlatform
 	{
