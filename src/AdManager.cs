@@ -94,8 +94,7 @@ public class AdManager : MonoBehaviour {
         }
 
         // Unity Ads is tried first; AdColony is only tried when this zone has nothing ready. If
-        // neither has a video, no event fires at all, so callers waiting for one of the three
-        // events get no answer.
+        // neither has a video, the error event fires.
         if (Advertisement.IsReady(zoneId))
         {
             Advertisement.Show(zoneId, new ShowOptions
@@ -107,7 +106,7 @@ public class AdManager : MonoBehaviour {
             });
         }
             
-        else if( !PlayAVideo( adColonyZoneID ) ) {}
+        else if( !PlayAVideo( adColonyZoneID ) ) { onVideoAdError(); }
     }
 
     /// <summary>

@@ -63,7 +63,7 @@ public class DeliveryTests
 				ad.Answer(true);
 			});
 
-			Assert.Equal("SKESES", results);
+			Assert.Equal("SKESEES", results);
 			Assert.Contains("[UnityAds] ad rewardedVideoZone: Finished", output);
 			Assert.Contains("[AdColony] video ADCOLONY_ZONE_ID: shown", output);
 			Assert.Equal(5, output.Split('\n').Length - 1);
