@@ -47,10 +47,9 @@ public class T00300_PrestigeLevelUpTutorialStep : TutorialStepBase
 
     private void OnCoinModified()
     {
-        // This uses strict greater-than while ShowFirstSubStep uses greater-or-equal, so coins
-        // exactly equal to the cost do not advance from this handler.
+        // Coins equal to the cost advance, as in ShowFirstSubStep.
         if (t00300_PrestigeLevelUp_0_GatherMoney.activeSelf
-            && PrestigeRoomController.UpgradeCost < CurrencyController.GetCoin())
+            && PrestigeRoomController.UpgradeCost <= CurrencyController.GetCoin())
         {
             t00300_PrestigeLevelUp_0_GatherMoney.SetActive(false);
             t00300_PrestigeLevelUp_1_SwitchTo.SetActive(true);
