@@ -6,13 +6,19 @@ public class AutoZoomDisableInfo : MonoBehaviour
 	bool canShowInfoText;
 	void Start()
 	{
-		CutsceneController.onIngameControlledCutsceneStarted += () =>
-		{
-			canShowInfoText = true;
-		};
+		CutsceneController.onIngameControlledCutsceneStarted += allowInfoText;
 		// When the controlled cutscene stops, the hint is hidden and key presses no longer show
 		// it.
 		CutsceneController.onIngameControlledCutsceneStopped += onIngameControlledCutsceneStarted;
+	}
+	void OnDestroy()
+	{
+		CutsceneController.onIngameControlledCutsceneStarted -= allowInfoText;
+		CutsceneController.onIngameControlledCutsceneStopped -= onIngameControlledCutsceneStarted;
+	}
+	void allowInfoText()
+	{
+		canShowInfoText = true;
 	}
 	void Update()
 	{

@@ -66,15 +66,25 @@ public class CameraManager : MonoBehaviour {
 	void Start () {
 		GameController.onGameViewChanged += TransitionToCurrentGameViewCamera;
 
-		CutsceneController.onCutsceneStarted += () => {
-			mainCamera.gameObject.SetActive(false);
-			worldSpaceUICamera.gameObject.SetActive(false);
-		};
+		CutsceneController.onCutsceneStarted += OnCutsceneStarted;
 
-		CutsceneController.onCutsceneStopped += () => {
-			mainCamera.gameObject.SetActive(true);
-			worldSpaceUICamera.gameObject.SetActive(true);
-		};
+		CutsceneController.onCutsceneStopped += OnCutsceneStopped;
+	}
+
+	void OnDestroy () {
+		GameController.onGameViewChanged -= TransitionToCurrentGameViewCamera;
+		CutsceneController.onCutsceneStarted -= OnCutsceneStarted;
+		CutsceneController.onCutsceneStopped -= OnCutsceneStopped;
+	}
+
+	void OnCutsceneStarted(){
+		mainCamera.gameObject.SetActive(false);
+		worldSpaceUICamera.gameObject.SetActive(false);
+	}
+
+	void OnCutsceneStopped(){
+		mainCamera.gameObject.SetActive(true);
+		worldSpaceUICamera.gameObject.SetActive(true);
 	}
 	#endregion mono
 

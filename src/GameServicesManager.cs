@@ -23,13 +23,19 @@ public class GameServicesManager : MonoBehaviour {
             Init(ProcessAuthentication);
         }
         else{
-            // This subscription is never removed, so a second tutorial-completed event would
-            // authenticate again.
-            TutorialController.onTutorialCompleted += () => {
-                Init(ProcessAuthentication);
-            };
+            // This subscription is removed only in OnDestroy, so a second tutorial-completed event
+            // would authenticate again.
+            TutorialController.onTutorialCompleted += OnTutorialCompleted;
         }
 	}
+
+    private void OnDestroy() {
+        TutorialController.onTutorialCompleted -= OnTutorialCompleted;
+    }
+
+    private void OnTutorialCompleted() {
+        Init(ProcessAuthentication);
+    }
 
 	static void Init(Action<bool> callback){
 		gameServices = new AndroidGameServices();

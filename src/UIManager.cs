@@ -36,6 +36,16 @@ public class UIManager : MonoBehaviour
         cutsceneView.Hide();
     }
 
+    private void OnDestroy()
+    {
+        GameController.onGameViewChanged -= OnGameViewChanged;
+
+        CutsceneController.onIngameControlledCutsceneStarted -= OnCutsceneStarted;
+        CutsceneController.onCutsceneStarted -= OnCutsceneStarted;
+        CutsceneController.onIngameControlledCutsceneStopped -= OnCutSceneStopped;
+        CutsceneController.onCutsceneStopped -= OnCutSceneStopped;
+    }
+
     public void OnGameViewChanged()
     {
         Popup.CloseAllPopups();

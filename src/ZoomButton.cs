@@ -36,6 +36,10 @@ public class ZoomButton : MonoBehaviour {
         GameController.onGameViewChanged += Reset;
     }
 
+    private void OnDestroy() {
+        GameController.onGameViewChanged -= Reset;
+    }
+
     private void Reset() {
         currentCameraIndex = -1;
         StopLoopSound();
