@@ -65,6 +65,11 @@ public class OfflineCoinController : MonoBehaviour
         GameClient.onNetworkTimeSync += OnNetworkTimeSynced;
     }
 
+    private void OnDestroy()
+    {
+        GameClient.onNetworkTimeSync -= OnNetworkTimeSynced;
+    }
+
     void Start()
     {
         offlineCoinButton.SetActive(false);
