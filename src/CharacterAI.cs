@@ -52,6 +52,13 @@ public class CharacterAI : MonoBehaviour {
 		moveToPoints.onFinished.Add(new EventDelegate(OnBehaviourFinished));
 	}
 
+	void OnDestroy () {
+		GameController.onGameViewChanged -= OnGameViewChanged;
+		ProjectController.onProjectStarted -= OnProjectStarted;
+		ProjectController.onProjectFailed -= OnProjectStopped;
+		ProjectController.onProjectCompleted -= OnProjectStopped;
+	}
+
 	public void OnGameViewChanged(){
 		switch (GameController.gameViewType) {
 		case GameViewType.ROOM:

@@ -26,6 +26,10 @@ public class CharacterBoostUI : MonoBehaviour {
         CurrencyController.onCoinModified += UpdateUpgradeAvailabilities;
     }
 
+    private void OnDestroy() {
+        CurrencyController.onCoinModified -= UpdateUpgradeAvailabilities;
+    }
+
     public void SetController(CharacterBoostController cbc) {
         characterBoostController = cbc;
     }

@@ -11,6 +11,12 @@ public class CoinPerSecondUI : MonoBehaviour {
         ZoomButton.onTransitionedToZoomCamera += OnTransitionedToZoomCamera;
         ZoomButton.onZoomedOut += OnZoomedOut;
     }
+
+    private void OnDestroy() {
+        GameController.onGameViewChanged -= OnGameViewChanged;
+        ZoomButton.onTransitionedToZoomCamera -= OnTransitionedToZoomCamera;
+        ZoomButton.onZoomedOut -= OnZoomedOut;
+    }
     
     private void OnGameViewChanged() {
         gameObject.SetActive(GameController.gameViewType == GameViewType.ROOM);

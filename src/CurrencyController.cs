@@ -32,13 +32,20 @@ public class CurrencyController : MonoBehaviour {
 	}
 
 	void Start() {
-		CharacterBoostController.onCharacterUpgrade += delegate(CharacterState upgradedCharacter) { 
-			UpdateCoinPerSecondUI();
-		};
+		CharacterBoostController.onCharacterUpgrade += OnCharacterUpgraded;
 		PrestigeRoomController.onPrestigeRoomUpgraded += UpdateCoinPerSecondUI;
 		InitUI();
 		StartCoroutine(CollectCoinsPerSecond());
 		onTokenModified(instance.currencyState.token);
+	}
+
+	void OnDestroy() {
+		CharacterBoostController.onCharacterUpgrade -= OnCharacterUpgraded;
+		PrestigeRoomController.onPrestigeRoomUpgraded -= UpdateCoinPerSecondUI;
+	}
+
+	private void OnCharacterUpgraded(CharacterState upgradedCharacter) {
+		UpdateCoinPerSecondUI();
 	}
 
 	private void BindWithModel() {

@@ -34,6 +34,13 @@ public class PrestigeRoomUI : MonoBehaviour
 		Popup.OnAllPopupsClosed += ShowActivePanel;
 	}
 
+	void OnDestroy()
+	{
+		CurrencyController.onTokenModified -= UpdateTokenText;
+		Popup.OnPopupOpened -= HidePanels;
+		Popup.OnAllPopupsClosed -= ShowActivePanel;
+	}
+
 	public void SetController(PrestigeRoomController prc)
 	{
 		prestigeRoomController = prc;

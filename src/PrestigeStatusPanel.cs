@@ -10,6 +10,11 @@ public class PrestigeStatusPanel : MonoBehaviour
 		GameController.onGameViewChanged += OnGameViewChanged;
 	}
 
+	void OnDestroy()
+	{
+		GameController.onGameViewChanged -= OnGameViewChanged;
+	}
+
 	void OnGameViewChanged()
 	{
 		if(GameController.gameViewType == GameViewType.PRESTIGE)

@@ -59,6 +59,12 @@ public class ProjectController : MonoBehaviour
         UpdateUI();
     }
 
+    void OnDestroy()
+    {
+        PrestigeRoomController.onPrestigeRoomUpgraded -= UpdateUI;
+        RoomController.onRoomUpgraded -= OnRoomUpgraded;
+    }
+
     private void BindWithModel()
     {
         projectState = GameState.instance.projectState;

@@ -14,6 +14,12 @@ public class ProjectUIEffects : MonoBehaviour
 		ProjectController.onProjectFailed += OnProjectFailed;
 	}
 
+	void OnDestroy()
+	{
+		ProjectController.onProjectCompleted -= OnProjectCompleted;
+		ProjectController.onProjectFailed -= OnProjectFailed;
+	}
+
 	public void OnProjectStarted(ProjectData pd)
 	{
 	}

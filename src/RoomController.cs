@@ -69,15 +69,12 @@ public class RoomController : TouchReceiver
 	}
 
 	/// <summary>
-	/// Subscriptions to static events are never removed here, so a destroyed room would still be
+	/// Subscriptions to static events are removed in OnDestroy, so a destroyed room is no longer
 	/// called back.
 	/// </summary>
 	void Awake ()
 	{
-		CharacterBoostController.onCharacterUpgrade += (character) =>
-		{
-			roomUI.SetActiveButtons (isProjectActive, canStartProjectInRoom, CanUpgrade());
-		};
+		CharacterBoostController.onCharacterUpgrade += OnCharacterUpgraded;
 
 		PrestigeRoomController.onPrestigeRoomUpgraded += UpdateBasicInfoUI;
 
@@ -99,6 +96,27 @@ public class RoomController : TouchReceiver
 		StartCoroutine(ConvergeToDefaultsPerSecond());
 	}
 
+	/// <summary>
+	/// Also leaves roomControllers, so once a scene reload has destroyed every room the list is
+	/// empty and the new scene's first room fills it again.
+	/// </summary>
+	void OnDestroy()
+	{
+		CharacterBoostController.onCharacterUpgrade -= OnCharacterUpgraded;
+		PrestigeRoomController.onPrestigeRoomUpgraded -= UpdateBasicInfoUI;
+		ProjectController.onProjectStarted -= OnProjectStarted;
+		ProjectController.onProjectFailed -= OnProjectFailed;
+		ProjectController.onProjectCompleted -= OnProjectCompleted;
+		CutsceneController.onCutsceneStarted -= OnCutsceneStarted;
+		CutsceneController.onCutsceneStopped -= OnCutsceneStopped;
+		roomControllers.Remove(this);
+	}
+
+	private void OnCharacterUpgraded(CharacterState character)
+	{
+		roomUI.SetActiveButtons (isProjectActive, canStartProjectInRoom, CanUpgrade());
+	}
+
 	private void InitProjectHandlers() {
 		ProjectController.onProjectStarted += OnProjectStarted;
 		ProjectController.onProjectFailed += OnProjectFailed;
@@ -107,13 +125,17 @@ public class RoomController : TouchReceiver
 
 	private void InitCutsceneHandlers() {
 		// Disabling the collider stops taps from reaching the room while a cutscene plays.
-		CutsceneController.onCutsceneStarted += () => {
-			this.GetComponent<BoxCollider>().enabled = false;
-		};
+		CutsceneController.onCutsceneStarted += OnCutsceneStarted;
 		
-		CutsceneController.onCutsceneStopped += () => {
-			this.GetComponent<BoxCollider>().enabled = true;
-		};
+		CutsceneController.onCutsceneStopped += OnCutsceneStopped;
+	}
+
+	private void OnCutsceneStarted() {
+		this.GetComponent<BoxCollider>().enabled = false;
+	}
+
+	private void OnCutsceneStopped() {
+		this.GetComponent<BoxCollider>().enabled = true;
 	}
 
 	public BigInteger GetCoinPerSecond()

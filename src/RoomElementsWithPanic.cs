@@ -9,7 +9,18 @@ public class RoomElementsWithPanic : RoomElements
 	void Start()
 	{
 		CutsceneController.onCutsceneClipStarted += SetPanicking;
-		CutsceneController.onCutsceneStopped += () => SetPanicking (false);
+		CutsceneController.onCutsceneStopped += StopPanicking;
+	}
+
+	void OnDestroy()
+	{
+		CutsceneController.onCutsceneClipStarted -= SetPanicking;
+		CutsceneController.onCutsceneStopped -= StopPanicking;
+	}
+
+	void StopPanicking()
+	{
+		SetPanicking (false);
 	}
 
 	void SetPanicking(bool isPanicking)

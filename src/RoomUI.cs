@@ -64,10 +64,34 @@ public class RoomUI : MonoBehaviour {
 
     private void InitCutsceneHandlers()
     {
-        CutsceneController.onCutsceneStarted += () => roomPanelContainer.SetActive(false);
-        CutsceneController.onIngameControlledCutsceneStarted += () => roomPanelContainer.SetActive(false);
-        CutsceneController.onCutsceneStopped += () => roomPanelContainer.SetActive(true);
-        CutsceneController.onIngameControlledCutsceneStopped += () => roomPanelContainer.SetActive(true);
+        CutsceneController.onCutsceneStarted += HideRoomPanel;
+        CutsceneController.onIngameControlledCutsceneStarted += HideRoomPanel;
+        CutsceneController.onCutsceneStopped += ShowRoomPanel;
+        CutsceneController.onIngameControlledCutsceneStopped += ShowRoomPanel;
+    }
+
+    private void HideRoomPanel()
+    {
+        roomPanelContainer.SetActive(false);
+    }
+
+    private void ShowRoomPanel()
+    {
+        roomPanelContainer.SetActive(true);
+    }
+
+    private void OnDestroy()
+    {
+        CurrencyController.onCoinModified -= UpdateButtonAvailabilities;
+
+        ProjectController.onProjectStarted -= OnProjectStarted;
+        ProjectController.onProjectFailed -= OnProjectStopped;
+        ProjectController.onProjectCompleted -= OnProjectStopped;
+
+        CutsceneController.onCutsceneStarted -= HideRoomPanel;
+        CutsceneController.onIngameControlledCutsceneStarted -= HideRoomPanel;
+        CutsceneController.onCutsceneStopped -= ShowRoomPanel;
+        CutsceneController.onIngameControlledCutsceneStopped -= ShowRoomPanel;
     }
 
     public void SetActiveButtons(bool isProjectActive, bool canStartProjectInRoom, bool canUpgrade)

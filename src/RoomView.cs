@@ -29,9 +29,7 @@ public class RoomView : MonoBehaviour {
 
     private void Start()
     {
-        Popup.OnPopupOpened += delegate {
-            SetInfosVisible(false);
-        };
+        Popup.OnPopupOpened += OnPopupOpened;
 
         Popup.OnAllPopupsClosed += UpdateInfoVisibility;
         GameController.onGameViewChanged += UpdateInfoVisibility;
@@ -49,6 +47,22 @@ public class RoomView : MonoBehaviour {
             this.roomInfosVisible = true;
         }
         SetInfosVisible(this.roomInfosVisible);
+    }
+
+    private void OnDestroy()
+    {
+        CurrencyController.onTokenModified -= UpdateTokenText;
+        CurrencyController.onCoinModified -= UpdateNotificationBadgeVisibility;
+        Popup.OnPopupOpened -= OnPopupOpened;
+        Popup.OnAllPopupsClosed -= UpdateInfoVisibility;
+        GameController.onGameViewChanged -= UpdateInfoVisibility;
+        ZoomButton.onTransitionedToZoomCamera -= OnTransitionedToZoomCamera;
+        ZoomButton.onZoomedOut -= OnZoomedOut;
+    }
+
+    private void OnPopupOpened()
+    {
+        SetInfosVisible(false);
     }
 
     private void UpdateNotificationBadgeVisibility()

@@ -61,6 +61,10 @@ public class TemporaryBoostController : MonoBehaviour {
 		BindWithUI();
 	}
 
+	void OnDestroy () {
+		GameController.onGameViewChanged -= HandleOnViewChanged;
+	}
+
 	void HandleOnViewChanged ()
 	{
 		temporaryBoostsUI.TweenVertical(GameController.gameViewType);

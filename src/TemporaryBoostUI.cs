@@ -33,6 +33,11 @@ public class TemporaryBoostUI : MonoBehaviour
 		GameController.onGameViewChanged += OnGameViewChanged;
 	}
 
+	void OnDestroy()
+	{
+		GameController.onGameViewChanged -= OnGameViewChanged;
+	}
+
 	void OnGameViewChanged()
 	{
 		// Boost widgets are hidden during the prestige view.
