@@ -34,6 +34,12 @@ public class AchievementsController : MonoBehaviour {
 		HandleAchievementSync();
 	}
 
+	void OnDestroy() {
+		RoomController.onRoomUpgraded -= OnRoomUpgraded;
+		PrestigeRoomController.onPrestigeRoomUpgraded -= OnPrestigeRoomUpgraded;
+		GameServicesManager.onGameServicesLoggedIn -= OnGameServicesLoggedIn;
+	}
+
 	private void HandleAchievementSync() {
 		if (GameServicesManager.IsLoggedIn()) {
 			GameServicesManager.LoadAchievements(SyncAchievements);

@@ -35,6 +35,11 @@ public class CharacterBoostController : MonoBehaviour {
 		GamblingRoomController.UpdateCharactersGFX(GetHiredGamblingCharacterNames());
 	}
 
+	void OnDestroy() {
+		RoomController.onRoomUpgraded -= UpdateUI;
+		PrestigeRoomController.onPrestigeRoomUpgraded -= UpdateUI;
+	}
+
 	private void BindWithModel() {
 		characterStates = GameState.instance.characterStates;
 		for (int characterIndex = 0; characterIndex < characterStates.Count; characterIndex++) {

@@ -26,8 +26,7 @@ public abstract class GamblingJackpotPanelBase : MonoBehaviour
     {
         InitUIUpdateConditions();
 
-        // Static events are subscribed and never unsubscribed here, so this panel must outlive
-        // them.
+        // Static events are subscribed here and unsubscribed in OnDestroy.
         ZoomButton.onTransitionedToZoomCamera += OnTransitionedToZoomCamera;
         ZoomButton.onZoomedOut += ActivateIfGamblingView;
         GameController.onGameViewChanged += ActivateIfGamblingView;
@@ -41,11 +40,26 @@ public abstract class GamblingJackpotPanelBase : MonoBehaviour
 
         PrestigeRoomController.onPrestigeRoomUpgraded += UpdateJackpotValues;
 
-        // Wrapped in a lambda because the event passes an argument this method ignores.
-        CharacterBoostController.onCharacterUpgrade += (cs) => UpdateJackpotValues();
+        // Wrapped because the event passes an argument this method ignores.
+        CharacterBoostController.onCharacterUpgrade += OnCharacterUpgrade;
 
         //Init text values
         UpdateJackpotValues();
+    }
+
+    private void OnCharacterUpgrade(CharacterState cs)
+    {
+        UpdateJackpotValues();
+    }
+
+    void OnDestroy()
+    {
+        ZoomButton.onTransitionedToZoomCamera -= OnTransitionedToZoomCamera;
+        ZoomButton.onZoomedOut -= ActivateIfGamblingView;
+        GameController.onGameViewChanged -= ActivateIfGamblingView;
+        RoomController.onRoomUpgraded -= UpdateJackpotValues;
+        PrestigeRoomController.onPrestigeRoomUpgraded -= UpdateJackpotValues;
+        CharacterBoostController.onCharacterUpgrade -= OnCharacterUpgrade;
     }
 
     private void ActivateIfGamblingView()

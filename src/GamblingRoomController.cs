@@ -71,6 +71,12 @@ public class GamblingRoomController : MonoBehaviour
         UpdateAllLuckBonus();
     }
 
+    void OnDestroy()
+    {
+        CurrencyController.onTokenModified -= UpdateUITokenPile;
+        CharacterBoostController.onCharacterUpgrade -= OnCharacterUpgraded;
+    }
+
     private void BindWithGFX()
     {
         gamblingRoomGFX = FindObjectOfType<GamblingRoomGFX>();

@@ -30,6 +30,11 @@ public class GameController : MonoBehaviour
         PrestigeRoomController.onPrestigeRoomCompleted += OnPrestigeRoomCompleted;
     }
 
+    private void OnDestroy()
+    {
+        PrestigeRoomController.onPrestigeRoomCompleted -= OnPrestigeRoomCompleted;
+    }
+
     public static void TransitionToView(GameViewType gameViewType)
     {
         // The view is set before the event fires, so handlers read the new gameViewType.

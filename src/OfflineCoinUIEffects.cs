@@ -18,6 +18,11 @@ public class OfflineCoinUIEffects : MonoBehaviour
 		OfflineCoinController.onOfflineCoinCollected += OnCoinRewardCollected;
 	}
 
+	void OnDestroy()
+	{
+		OfflineCoinController.onOfflineCoinCollected -= OnCoinRewardCollected;
+	}
+
 	public void OnCoinRewardCollected(BigInteger value)
 	{
 		GameObject next_effect;

@@ -79,6 +79,12 @@ public class PrestigeRoomController : MonoBehaviour {
 
         SetupConditionalTutorialConditions();
 	}
+
+    void OnDestroy () {
+        CurrencyController.onCoinModified -= UpdateUpgradeAvailability;
+        TutorialController.onTutorialCompleted -= InitConditionaltutorialInfoAfterNormalTutorialcompletion;
+        GameController.onGameViewChanged -= OnGameViewChanged;
+    }
     
     private void SetupConditionalTutorialConditions()
     {

@@ -11,6 +11,11 @@ public class PrestigeRoomUIEffects : MonoBehaviour
 		CutsceneController.onCutsceneStopped += OnPrestigeLevelUpCutsceneStopped;
 	}
 
+	void OnDestroy()
+	{
+		CutsceneController.onCutsceneStopped -= OnPrestigeLevelUpCutsceneStopped;
+	}
+
 	void OnPrestigeLevelUpCutsceneStopped()
 	{
 		GameObject next_effect;

@@ -33,6 +33,12 @@ public class ProjectUI : MonoBehaviour
 		Popup.OnAllPopupsClosed += ShowActivePanel;
 	}
 
+	void OnDestroy()
+	{
+		Popup.OnPopupOpened -= HidePanels;
+		Popup.OnAllPopupsClosed -= ShowActivePanel;
+	}
+
 	public void SetController(ProjectController pc)
 	{
 		projectController = pc;

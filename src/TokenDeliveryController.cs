@@ -48,6 +48,12 @@ public class TokenDeliveryController : MonoBehaviour {
 		StartCoroutine(SendDeliveries());
 	}
 
+	void OnDestroy() {
+		AdManager.onVideoAdSuccess -= OnVideoAdSuccess;
+		AdManager.onVideoAdSkipped -= OnVideoAdNotWatched;
+		AdManager.onVideoAdError -= OnVideoAdNotWatched;
+	}
+
 	private void BindWithGFX() {
 		tokenDeliveryRoomGFX = FindObjectOfType<TokenDeliveryRoomGFX>();
 	}

@@ -43,6 +43,14 @@ public abstract class TutorialStepBase : MonoBehaviour
     }
 
     /// <summary>
+    /// A step destroyed before it completes, as by a scene load, leaves the static events too.
+    /// </summary>
+    private void OnDestroy()
+    {
+        Cleanup();
+    }
+
+    /// <summary>
     /// Logical completion is reported separately so the controller can record progress before the
     /// step's closing visuals end.
     /// </summary>
