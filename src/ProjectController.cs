@@ -84,15 +84,19 @@ public class ProjectController : MonoBehaviour
                 roomController.CanStartProjectInRoom = false;
             }
 
-            var roomC = RoomController.roomControllers[CurrentProject.requirementRoomId];
-            roomC.CanStartProjectInRoom = CanStartProject();
+            // After the last project there is none left to offer, so no room can start one.
+            if (CurrentProject != null)
+            {
+                var roomC = RoomController.roomControllers[CurrentProject.requirementRoomId];
+                roomC.CanStartProjectInRoom = CanStartProject();
 
-            projectUI.UpdateRequirements(roomC.DisplayName, CurrentProject.requirementRoomLevel);
-            projectUI.UpdateProjectName(CurrentProject.name);
-            projectUI.UpdateAvatar(CurrentProject.character);
-            projectUI.UpdateRewardTexts(CurrentProject.goalCoin, GetCurrentProjectRewardValue());
-            projectUI.UpdateCoinProgress(0, CurrentProject.goalCoin);
-            projectUI.UpdateTimeProgress(0f, CurrentProject.goalTime);
+                projectUI.UpdateRequirements(roomC.DisplayName, CurrentProject.requirementRoomLevel);
+                projectUI.UpdateProjectName(CurrentProject.name);
+                projectUI.UpdateAvatar(CurrentProject.character);
+                projectUI.UpdateRewardTexts(CurrentProject.goalCoin, GetCurrentProjectRewardValue());
+                projectUI.UpdateCoinProgress(0, CurrentProject.goalCoin);
+                projectUI.UpdateTimeProgress(0f, CurrentProject.goalTime);
+            }
         }
 
         projectUI.UpdateActivePanel();

@@ -88,7 +88,7 @@ public class RoomUI : MonoBehaviour {
         // visible but disabled when hiring is not affordable.
         var hireCharacterAvailable = !isProjectActive && canStartProjectInRoom && !IsCurrentProjectCharacterHired();
         hireCharacterButton.gameObject.SetActive(hireCharacterAvailable);
-        hireCharacterButton.interactable = CanHireCharacter();
+        hireCharacterButton.interactable = hireCharacterAvailable && CanHireCharacter();
     }
 
     private bool IsCurrentProjectCharacterHired()

@@ -81,6 +81,24 @@ public class SaveTests
 		Assert.Contains("WorldSaviorButton/WorldSaviorText: 1x", output);
 	}
 
+	[Fact]
+	public void ASaveWithEveryProjectDoneOffersNoProjectAndCharactersStillUpgrade()
+	{
+		string save = Host.NewSave();
+		Host.Play(save, "wait 5", "sleep 4", "quit");
+		GameState state = Load(save);
+		state.projectState = new ProjectState(39); // the last of the 40 projects is done
+		state.SaveToFile();
+
+		const string Double = "click DoubleCoinsButton";
+		string output = Host.Play(save, Host.Skipped(12, "click InfoButton", "screen", Double, Double, Double, Double,
+			"click CharactersButton", "click CharacterBoostCell(Clone)/UpgradeButton", "screen", "quit"));
+		Assert.DoesNotContain("EXCEPTION", output);
+		Assert.DoesNotContain("Object reference", output);
+		Assert.Contains("RoomUI1/Panel/Info/UpgradeButton", Host.Screens(output)[0]);
+		Assert.Contains("CharacterBoostCell(Clone)/LevelText: Lvl 2", Host.Screens(output)[1]);
+	}
+
 	/// <summary>
 	/// Network time runs on from the sync by the game's clock, which the host simulates: after 10 minutes played it is
 	/// ahead of the device clock by them, less the real seconds they took.
