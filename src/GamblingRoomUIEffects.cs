@@ -17,14 +17,16 @@ public class GamblingRoomUIEffects : MonoBehaviour
     public void OnCoinRewardEarned(BigInteger value)
     {
         GameObject obj;
-        gamblingCoinRewardValueEffectPool.TryGetNextObject(out obj);
+        // While every pooled effect is still showing, this reward shows none.
+        if (!gamblingCoinRewardValueEffectPool.TryGetNextObject(out obj))
+        {
+            return;
+        }
 
         // The newest active effect picks a position slot; beyond the slot count it reuses the last
         // one, and with none active the first.
         int activePoolPosition = Mathf.Clamp(gamblingCoinRewardValueEffectPool.ActiveObjectCount() - 1, 0,  effectPositions.Length - 1);
 
-        // The return value of TryGetNextObject is ignored, so obj is used even if the pool gave
-        // nothing.
         obj.transform.localPosition = effectPositions[activePoolPosition].localPosition;
 
         var texts = obj.GetComponentsInChildren<Text>();

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -72,6 +73,15 @@ public class CasinoRuleTests
 			Assert.Equal(parts.Select(p => new BigInteger(p)), paid);
 			Assert.Equal(before + reward, CurrencyController.GetCoin());
 		}
+	}
+
+	[Fact]
+	public void CoinRewardsBeyondTheEffectPoolShowNoEffect()
+	{
+		Game();
+		GamblingRoomUIEffects effects = UnityEngine.Object.FindObjectOfType<GamblingRoomUIEffects>();
+		for (int reward = 1; reward <= 4; reward++) effects.OnCoinRewardEarned(new BigInteger(reward));
+		Assert.Equal(new[] { "1", "2", "3" }, effects.gamblingCoinRewardValueEffectPool.GetComponentsInChildren<Text>().Select(t => t.text));
 	}
 
 	[Fact]
