@@ -146,9 +146,8 @@ public class CharacterAI : MonoBehaviour {
 			StartNextInterest(interestsInRoom);
 		}
 		else{
-			// With no usable interest it rerolls at once. If ACTION is the only weighted
-			// behaviour, this recurses without ever yielding.
-			StartNextAction();
+			// With no usable interest it idles, then rolls again.
+			StartCoroutine(DoIdle());
 		}
 	}
 

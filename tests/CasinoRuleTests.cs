@@ -85,6 +85,17 @@ public class CasinoRuleTests
 	}
 
 	[Fact]
+	public void ACharacterOnlyForActionsIdlesInARoomWithoutItsInterests()
+	{
+		Game();
+		CharacterAI ai = new GameObject("ActionOnly").AddComponent<CharacterAI>();
+		ai.behaviourWeights = new List<CharacterAI.BehaviourWeight> { new CharacterAI.BehaviourWeight { behaviour = CharacterAI.State.ACTION, weight = 1 } };
+		ai.interests = new List<CharacterAI.CharacterInterestAction>();
+		ai.OnRoomEntered(UnityEngine.Object.FindObjectOfType<RoomGFX>());
+		UnityEngine.Object.Destroy(ai.gameObject);
+	}
+
+	[Fact]
 	public void BoostAddsItsPercentOnlyOnceStartedAndMergesUpTo1000()
 	{
 		Game();
