@@ -57,11 +57,15 @@ public class RoomElements : ChildrenActivationByName
                 tween = spriteRenderers[i].gameObject.AddComponent<TweenSpriteFullColor>();
             }
 
-			// EventDelegate.Set replaces earlier callbacks. Only a fade to exactly 0 sets one, so
-			// a fade-in later on the same tween still carries the old deactivate callback.
+			// EventDelegate.Set replaces earlier callbacks. Only a fade to exactly 0 sets one; any
+			// other fade clears it, so a later fade-in on the same tween leaves the child on.
 			if (targetAlpha == 0) 
 			{
 				EventDelegate.Set(tween.onFinished, new EventDelegate.Callback(() => go.SetActive(false)));
+			}
+			else
+			{
+				tween.onFinished.Clear();
 			}
 
             TweenToTargetAlpha(tween, duration, targetAlpha);

@@ -91,6 +91,21 @@ public class RoomRuleTests
 	}
 
 	[Fact]
+	public void AnElementFadedOutThenInStaysOn()
+	{
+		RoomElements elements = new GameObject("RoomElements").AddComponent<RoomElements>();
+		GameObject element = new GameObject("Element");
+		element.AddComponent<SpriteRenderer>();
+		element.transform.SetParent(elements.transform);
+		elements.FadeChildrenToTargetAlpha(0.5f, 0);
+		Engine.Advance(1);
+		Assert.False(element.activeSelf);
+		elements.FadeChildrenToTargetAlpha(0.5f, 1);
+		Engine.Advance(1);
+		Assert.True(element.activeSelf);
+	}
+
+	[Fact]
 	public void CurrentProjectFollowsTheLastCompletedAndNextFollowsIt()
 	{
 		List<ProjectData> projects = GameData.instance.projectDatas;
