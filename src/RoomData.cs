@@ -33,14 +33,14 @@ public class RoomData
     }
 
     /// <summary>
-    /// Builds 101 levels of generated test data: index 0 is an empty placeholder, and loop level n
-    /// lands at index n + 1.
+    /// Builds 101 levels of generated test data: index 0 is an empty placeholder, and level n lands
+    /// at index n, as in the loaded data.
     /// </summary>
     public void LoadMock() {
         name = "Room " + id;
         levelDatas = new List<LevelData>();
         levelDatas.Add(new LevelData()); // level 0
-        for (int level = 0; level < 100; level++) {
+        for (int level = 1; level <= 100; level++) {
             LevelData levelData = new LevelData();
             // With level 3, fixCoin is 15, coinPerSecond is 3 and upgradeCost is 9000.
             levelData.fixCoin = level * 5;
