@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -72,6 +73,26 @@ public class CasinoRuleTests
 			Assert.Equal(parts.Select(p => new BigInteger(p)), paid);
 			Assert.Equal(before + reward, CurrencyController.GetCoin());
 		}
+	}
+
+	[Fact]
+	public void CoinRewardsBeyondTheEffectPoolShowNoEffect()
+	{
+		Game();
+		GamblingRoomUIEffects effects = UnityEngine.Object.FindObjectOfType<GamblingRoomUIEffects>();
+		for (int reward = 1; reward <= 4; reward++) effects.OnCoinRewardEarned(new BigInteger(reward));
+		Assert.Equal(new[] { "1", "2", "3" }, effects.gamblingCoinRewardValueEffectPool.GetComponentsInChildren<Text>().Select(t => t.text));
+	}
+
+	[Fact]
+	public void ACharacterOnlyForActionsIdlesInARoomWithoutItsInterests()
+	{
+		Game();
+		CharacterAI ai = new GameObject("ActionOnly").AddComponent<CharacterAI>();
+		ai.behaviourWeights = new List<CharacterAI.BehaviourWeight> { new CharacterAI.BehaviourWeight { behaviour = CharacterAI.State.ACTION, weight = 1 } };
+		ai.interests = new List<CharacterAI.CharacterInterestAction>();
+		ai.OnRoomEntered(UnityEngine.Object.FindObjectOfType<RoomGFX>());
+		UnityEngine.Object.Destroy(ai.gameObject);
 	}
 
 	[Fact]
