@@ -14,6 +14,11 @@ public class GamblingRoomUIEffects : MonoBehaviour
         GamblingRoomController.onCoinRewardEarned += OnCoinRewardEarned;
     }
 
+    private void OnDestroy()
+    {
+        GamblingRoomController.onCoinRewardEarned -= OnCoinRewardEarned;
+    }
+
     public void OnCoinRewardEarned(BigInteger value)
     {
         GameObject obj;
