@@ -43,6 +43,10 @@ public class GameState : ISerializable
     public TutorialState tutorialState;
     public int inAppSession = 0;
     public bool didRestartGameOnLoad = false;
+    /// <summary>
+    /// Set when the save file exists but could not be read; the new game then is not saved over it.
+    /// </summary>
+    public bool didFailToReadSave = false;
 
     [NonSerialized]
     System.DateTime previousSaveTime;
@@ -232,9 +236,10 @@ public class GameState : ISerializable
         }
         catch (Exception e)
         {
-            // Any read, decrypt, hash or format failure silently starts a new game, and the next
-            // save overwrites the old file.
+            // A decrypt, hash or format failure means a broken save: a new game starts, and the
+            // next save overwrites the old file. A read failure may pass, so that file is kept.
             Init();
+            didFailToReadSave = e is IOException || e is UnauthorizedAccessException;
         }
     }
 

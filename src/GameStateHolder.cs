@@ -36,8 +36,10 @@ public class GameStateHolder : MonoBehaviour
         {
             yield return new WaitForSeconds(1f);
 
-            // Saves every second; the state object is handed to the save thread as is.
-            saveThread.Save(gameState.PersistenceDataPath, gameState);
+            // Saves every second, unless the save on disk could not be read; the state object is
+            // handed to the save thread as is.
+            if (!gameState.didFailToReadSave)
+                saveThread.Save(gameState.PersistenceDataPath, gameState);
 
             if (shouldUpdateInGameTimes)
             {

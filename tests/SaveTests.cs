@@ -46,7 +46,15 @@ public class SaveTests
 			"wait 1", "screen", "sleep 4", "quit");
 		string resumed = Host.Play(save, "wait 1", "screen", "quit");
 
+		// A save that can't be read at the start, as while another program holds it, is kept for the next start.
+		FileStream held = File.Open(Path.Combine(save, GameState.GAME_SAVE_PATH), FileMode.Open, FileAccess.Read, FileShare.None);
+		var unread = Task.Run(() => Host.Play(save, "wait 1", "sleep 5", "wait 1", "sleep 4", "quit"));
+		Thread.Sleep(3500);
+		held.Dispose();
+		Assert.DoesNotContain("EXCEPTION", unread.Result);
+
 		GameState state = Load(save);
+		Assert.Equal(2, state.roomStates[0].level);
 		state.currencyState.token = 7;
 		state.globalState.restartGameOnLoad = true;
 		state.SaveToFile();
