@@ -87,9 +87,6 @@ public class GameState : ISerializable
             inAppSession = (int)info.GetValue("inAppSession", typeof(int));
         else
             inAppSession = 0;
-
-        // Once loaded, the state is treated as current, so the next save writes the newer layout.
-        version = CURRENT_VERSION;
     }
 
     public static GameState instance {
@@ -283,7 +280,8 @@ public class GameState : ISerializable
     }
 
     void SetGameState(GameState gs) {
-        version = gs.version;
+        // Once loaded, the state is treated as current, so the next save writes the newer layout.
+        version = CURRENT_VERSION;
         saveTime = gs.saveTime;
 
         globalState = gs.globalState;

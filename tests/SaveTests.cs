@@ -60,19 +60,27 @@ public class SaveTests
 		state.SaveToFile();
 		string restarted = Host.Play(save, "wait 1", "screen", "quit");
 
+		state.globalState.restartGameOnLoad = false;
+		state.version = 99;
+		state.SaveToFile();
+		string old = Host.Play(save, "wait 1", "screen", "quit");
+
 		File.WriteAllBytes(state.PersistenceDataPath, new byte[] { 1, 2, 3 });
 		string damaged = Host.Play(save, "wait 1", "screen", "quit");
 
-		foreach (string output in new[] { played, resumed, restarted, damaged }) Assert.DoesNotContain("EXCEPTION", output);
+		foreach (string output in new[] { played, resumed, restarted, old, damaged }) Assert.DoesNotContain("EXCEPTION", output);
 		Assert.Equal(Last(played, "text Canvas/GeneralView/CurrencyUI/CoinText:"), Last(resumed, "text Canvas/GeneralView/CurrencyUI/CoinText:"));
 		Assert.Contains("RoomUI0/Panel/LevelText: Level 2", resumed);
 		Assert.DoesNotContain("TutorialStepCompletion", resumed);
 		Assert.Contains("text Canvas/RoomView/TokenText: 7", restarted);
 		Assert.Contains("RoomUI0/Panel/LevelText: Level 1", restarted);
 		Assert.DoesNotContain("TutorialStepCompletion", restarted);
-		Assert.Contains("RoomUI0/Panel/LevelText: Level 1", damaged);
-		Assert.Contains("text Canvas/RoomView/TokenText: 0", damaged);
-		Assert.Contains("TutorialStepCompletion:0", damaged);
+		foreach (string output in new[] { old, damaged })
+		{
+			Assert.Contains("RoomUI0/Panel/LevelText: Level 1", output);
+			Assert.Contains("text Canvas/RoomView/TokenText: 0", output);
+			Assert.Contains("TutorialStepCompletion:0", output);
+		}
 	}
 
 	[Fact]
