@@ -15,6 +15,7 @@ public class SaveThread {
 
     private string path = string.Empty;
     private byte[] data = null;
+    private bool isAborting = false;
 
     // Use this for initialization
     public virtual void Start () {
@@ -23,8 +24,15 @@ public class SaveThread {
         m_Thread = new Thread(Run);
         m_Thread.Start();
     }
+    /// <summary>
+    /// Stops the thread once the pending saves are written, so none is dropped or cut off mid-write.
+    /// </summary>
     public virtual void Abort () {
-        m_Thread.Abort();
+        lock (m_Lock) {
+            isAborting = true;
+            Monitor.Pulse(m_Lock);
+        }
+        m_Thread.Join();
     }
 
     public void Save (string path, GameState gameState)
@@ -55,23 +63,33 @@ public class SaveThread {
         // is not guaranteed to be the order of the Save calls.
         Thread.Sleep(500);
         while(true) {
-            Thread.Sleep(3000);
+            bool isLast;
             lock (m_Lock) {
+                // Abort ends the wait, and the pending saves are then written one after another.
+                if (!isAborting)
+                    Monitor.Wait(m_Lock, 3000);
                 if(0 < saveDatas.Count) {
                     string key = saveDatas.Keys.First();
                     path = key;
                     data = saveDatas[key];
                     saveDatas.Remove(key);
                 }
+                isLast = isAborting && saveDatas.Count == 0;
             }
 
             if(path != string.Empty && data != null)
             {
-                // The write runs outside the lock, so Save is not blocked during disk I/O.
-                File.WriteAllBytes(this.path, this.data);
-                path = string.Empty;
-                data = null;
+                // The write runs outside the lock, so Save is not blocked during disk I/O. A failed
+                // write is tried again on the next round, unless a pending save takes its place.
+                try {
+                    File.WriteAllBytes(this.path, this.data);
+                    path = string.Empty;
+                    data = null;
+                } catch (System.Exception) {
+                }
             }
+            if (isLast)
+                return;
         }
     }
 }

@@ -84,6 +84,19 @@ public class SaveTests
 	}
 
 	[Fact]
+	public void AFailedWriteIsTriedAgainAndAbortWritesWhatIsPending()
+	{
+		string path = Path.Combine(Host.NewSave(), "later", GameState.GAME_SAVE_PATH);
+		var saveThread = new SaveThread();
+		saveThread.Start();
+		saveThread.Save(path, new GameState());
+		Thread.Sleep(4000);
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		saveThread.Abort();
+		Assert.True(File.Exists(path));
+	}
+
+	[Fact]
 	public void APlaythroughCountIsKeptByTheSaveWithItsBonus()
 	{
 		string save = Host.NewSave();
