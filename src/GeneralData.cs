@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -82,9 +83,8 @@ public class GeneralData
 
     public float GetFloat(string key)
     {
-        // float.Parse uses the current culture, so a decimal comma or point in the data depends on
-        // the device locale.
-        return float.Parse(data[key]);
+        // The data is written with a decimal point, whatever the device locale.
+        return float.Parse(data[key], CultureInfo.InvariantCulture);
     }
 
 	public int[] GetIntArray(string key, params char[] separator)

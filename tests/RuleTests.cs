@@ -36,6 +36,15 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void GeneralDataReadsADecimalPointUnderADecimalCommaLocale()
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try { Assert.Equal(2.5f, new GeneralData { data = { ["OfflineCoinCapInHours"] = "2.5" } }.OfflineCoinCapInHours); }
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+	}
+
+	[Fact]
 	public void HashUtilsTestRunLogsNoError()
 	{
 		Assert.DoesNotContain("ERROR", Output.Of(HashUtilsTest.Run));
