@@ -87,7 +87,7 @@ public class GameClient : MonoBehaviour
 			IPAddress[] addresses = Dns.GetHostEntry(NTP_SERVER).AddressList;
 			var ipEndPoint = new IPEndPoint(addresses[0], 123);
 
-			Socket socket = new Socket (AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+			using Socket socket = new Socket (AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 			socket.SendTimeout = 1000;
 			socket.ReceiveTimeout = 1000;
 			socket.Connect(ipEndPoint);
@@ -294,7 +294,7 @@ public class GameClient : MonoBehaviour
         {
             try
             {
-                StreamReader sr = new StreamReader(new System.Net.Sockets.TcpClient(servers[r.Next(0, servers.Length)], 13).GetStream());
+                using StreamReader sr = new StreamReader(new System.Net.Sockets.TcpClient(servers[r.Next(0, servers.Length)], 13).GetStream());
                 strResponse = sr.ReadToEnd();
                 sr.Close();
                 // A valid daytime reply is at least 48 characters and carries the UTC(NIST) tag at
@@ -310,7 +310,7 @@ public class GameClient : MonoBehaviour
                     int sc = int.Parse(strResponse.Substring(22, 2));
                     // The modified Julian date 51544 falls at the start of 2000, and is used to
                     // choose the century for the two-digit year.
-                    if (jd > 51544) { yr = 2000 + yr; } else { yr = 1999 + yr; }
+                    if (jd >= 51544) { yr = 2000 + yr; } else { yr = 1900 + yr; }
                     nistDateTime = new DateTime(yr, mo, dy, hr, mm, sc);
 
                     if (convertToLocalTime) nistDateTime = nistDateTime.ToLocalTime();
@@ -377,11 +377,12 @@ public class SyncThread {
     private object m_Lock = new object();
     
     Thread m_Thread;
+    private DateTime networkTimeAtSync2Value = DateTime.MinValue;
     /// <summary>
-    /// Written by the worker thread and read by GameClient.FixedUpdate without a lock. It remains
-    /// MinValue until the first successful query.
+    /// Written by the worker thread and read by GameClient.FixedUpdate, under the lock so that no
+    /// half-written value is read. It remains MinValue until the first successful query.
     /// </summary>
-    public DateTime networkTimeAtSync2 = DateTime.MinValue;
+    public DateTime networkTimeAtSync2 { get { lock (m_Lock) { return networkTimeAtSync2Value; } } }
 
 	// Use this for initialization
 	public virtual void Start () {
@@ -423,7 +424,7 @@ public class SyncThread {
             IPAddress[] addresses = Dns.GetHostEntry("pool.ntp.org").AddressList;
             var ipEndPoint = new IPEndPoint(addresses[0], 123);
 
-            Socket socket = new Socket (AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            using Socket socket = new Socket (AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
             socket.SendTimeout = 1000;
             socket.ReceiveTimeout = 1000;
             socket.Connect(ipEndPoint);
@@ -434,7 +435,7 @@ public class SyncThread {
             ulong intPart = (ulong)ntpData[40] << 24 | (ulong)ntpData[41] << 16 | (ulong)ntpData[42] << 8 | (ulong)ntpData[43];
             ulong fractPart = (ulong)ntpData[44] << 24 | (ulong)ntpData[45] << 16 | (ulong)ntpData[46] << 8 | (ulong)ntpData[47];
             ulong milliseconds = (intPart * 1000) + ((fractPart * 1000) / 0x100000000L);
-            networkTimeAtSync2 = (new DateTime(1900, 1, 1)).AddMilliseconds((long)milliseconds);
+            lock (m_Lock) { networkTimeAtSync2Value = (new DateTime(1900, 1, 1)).AddMilliseconds((long)milliseconds); }
         } catch(Exception)
         {
         }
