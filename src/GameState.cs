@@ -43,6 +43,10 @@ public class GameState : ISerializable
     public TutorialState tutorialState;
     public int inAppSession = 0;
     public bool didRestartGameOnLoad = false;
+    /// <summary>
+    /// Set when the save file exists but could not be read; the new game then is not saved over it.
+    /// </summary>
+    public bool didFailToReadSave = false;
 
     [NonSerialized]
     System.DateTime previousSaveTime;
@@ -83,9 +87,6 @@ public class GameState : ISerializable
             inAppSession = (int)info.GetValue("inAppSession", typeof(int));
         else
             inAppSession = 0;
-
-        // Once loaded, the state is treated as current, so the next save writes the newer layout.
-        version = CURRENT_VERSION;
     }
 
     public static GameState instance {
@@ -232,9 +233,10 @@ public class GameState : ISerializable
         }
         catch (Exception e)
         {
-            // Any read, decrypt, hash or format failure silently starts a new game, and the next
-            // save overwrites the old file.
+            // A decrypt, hash or format failure means a broken save: a new game starts, and the
+            // next save overwrites the old file. A read failure may pass, so that file is kept.
             Init();
+            didFailToReadSave = e is IOException || e is UnauthorizedAccessException;
         }
     }
 
@@ -278,7 +280,8 @@ public class GameState : ISerializable
     }
 
     void SetGameState(GameState gs) {
-        version = gs.version;
+        // Once loaded, the state is treated as current, so the next save writes the newer layout.
+        version = CURRENT_VERSION;
         saveTime = gs.saveTime;
 
         globalState = gs.globalState;

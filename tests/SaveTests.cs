@@ -46,25 +46,54 @@ public class SaveTests
 			"wait 1", "screen", "sleep 4", "quit");
 		string resumed = Host.Play(save, "wait 1", "screen", "quit");
 
+		// A save that can't be read at the start, as while another program holds it, is kept for the next start.
+		FileStream held = File.Open(Path.Combine(save, GameState.GAME_SAVE_PATH), FileMode.Open, FileAccess.Read, FileShare.None);
+		var unread = Task.Run(() => Host.Play(save, "wait 1", "sleep 5", "wait 1", "sleep 4", "quit"));
+		Thread.Sleep(3500);
+		held.Dispose();
+		Assert.DoesNotContain("EXCEPTION", unread.Result);
+
 		GameState state = Load(save);
+		Assert.Equal(2, state.roomStates[0].level);
 		state.currencyState.token = 7;
 		state.globalState.restartGameOnLoad = true;
 		state.SaveToFile();
 		string restarted = Host.Play(save, "wait 1", "screen", "quit");
 
+		state.globalState.restartGameOnLoad = false;
+		state.version = 99;
+		state.SaveToFile();
+		string old = Host.Play(save, "wait 1", "screen", "quit");
+
 		File.WriteAllBytes(state.PersistenceDataPath, new byte[] { 1, 2, 3 });
 		string damaged = Host.Play(save, "wait 1", "screen", "quit");
 
-		foreach (string output in new[] { played, resumed, restarted, damaged }) Assert.DoesNotContain("EXCEPTION", output);
+		foreach (string output in new[] { played, resumed, restarted, old, damaged }) Assert.DoesNotContain("EXCEPTION", output);
 		Assert.Equal(Last(played, "text Canvas/GeneralView/CurrencyUI/CoinText:"), Last(resumed, "text Canvas/GeneralView/CurrencyUI/CoinText:"));
 		Assert.Contains("RoomUI0/Panel/LevelText: Level 2", resumed);
 		Assert.DoesNotContain("TutorialStepCompletion", resumed);
 		Assert.Contains("text Canvas/RoomView/TokenText: 7", restarted);
 		Assert.Contains("RoomUI0/Panel/LevelText: Level 1", restarted);
 		Assert.DoesNotContain("TutorialStepCompletion", restarted);
-		Assert.Contains("RoomUI0/Panel/LevelText: Level 1", damaged);
-		Assert.Contains("text Canvas/RoomView/TokenText: 0", damaged);
-		Assert.Contains("TutorialStepCompletion:0", damaged);
+		foreach (string output in new[] { old, damaged })
+		{
+			Assert.Contains("RoomUI0/Panel/LevelText: Level 1", output);
+			Assert.Contains("text Canvas/RoomView/TokenText: 0", output);
+			Assert.Contains("TutorialStepCompletion:0", output);
+		}
+	}
+
+	[Fact]
+	public void AFailedWriteIsTriedAgainAndAbortWritesWhatIsPending()
+	{
+		string path = Path.Combine(Host.NewSave(), "later", GameState.GAME_SAVE_PATH);
+		var saveThread = new SaveThread();
+		saveThread.Start();
+		saveThread.Save(path, new GameState());
+		Thread.Sleep(4000);
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		saveThread.Abort();
+		Assert.True(File.Exists(path));
 	}
 
 	[Fact]
