@@ -40,7 +40,8 @@ public static class Program
 			try { Run(words); }
 			catch (Exception e) { Console.WriteLine("host: " + e.Message); }
 		}
-		// The game's own threads (saves, network time) end with the player, as on a device.
+		// The game hears that it quits; its own threads (network time) end with the player, as on a device.
+		Engine.Quit();
 		Environment.Exit(0);
 		return 0;
 	}

@@ -23,6 +23,12 @@ public class GameStateHolder : MonoBehaviour
         StartCoroutine(SavePerSecond());
     }
 
+    void OnApplicationQuit()
+    {
+        // The pending saves are written, and a write in progress finishes, before the app quits.
+        saveThread.Abort();
+    }
+
     void OnApplicationPause(bool isPaused)
     {
         // After a pause the first tick only resyncs, so the time spent away is not added as

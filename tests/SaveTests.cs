@@ -43,7 +43,7 @@ public class SaveTests
 	{
 		string save = Host.NewSave();
 		string played = Host.Play(save, "wait 60", "click SkipButton", "click InfoButton", "click RoomUI0/Panel/Info/UpgradeButton",
-			"wait 1", "screen", "sleep 4", "quit");
+			"wait 1", "screen", "quit");
 		string resumed = Host.Play(save, "wait 1", "screen", "quit");
 
 		// A save that can't be read at the start, as while another program holds it, is kept for the next start.

@@ -13,6 +13,7 @@
 //   Engine.MouseDown/MouseMove/MouseUp    the left mouse button, the same way.
 //   Engine.KeyDown/KeyUp                  a key, the same way.
 //   Engine.Pause(paused)                  sends OnApplicationPause(paused).
+//   Engine.Quit()                         sends OnApplicationQuit to the started scripts, as the player does as it quits.
 //   Engine.QuitRequested, OpenedUrls      what Application.Quit and Application.OpenURL recorded.
 //   Engine.Objects                        the loaded scene's live GameObjects in creation order (active or not).
 using System;
@@ -84,6 +85,12 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour mb in Behaviours())
 				if (mb.awakeSent && !mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, "OnApplicationPause", paused);
+		}
+
+		public static void Quit()
+		{
+			foreach (MonoBehaviour mb in Behaviours())
+				if (mb.startSent && !mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, "OnApplicationQuit");
 		}
 
 		public static void Advance(float seconds)
