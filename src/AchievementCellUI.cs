@@ -38,14 +38,14 @@ public class AchievementCellUI : MonoBehaviour {
         // This reads six star images, indices 0 to 5, so fullStarImages needs at least six
         // entries.
         for (int i = 0; i <= 5; i++) {
-            bool showStar = i < (int) state.Level || state.IsMaxLevelClaimed();
+            bool showStar = i < state.Level || state.IsMaxLevelClaimed();
             fullStarImages[i].SetActive(showStar);
 
             if(isAfterOnClaim && showStar) {
                 // After a claim, only the newly earned star is animated: index Level - 1, so the
                 // last claim (Level 6) animates star 5. The flag is cleared so that later
                 // refreshes do not replay it.
-                if (i == (int) state.Level - 1) {
+                if (i == state.Level - 1) {
                     AnimateNewStar(fullStarImages[i]);
                     isAfterOnClaim = false;
                 }

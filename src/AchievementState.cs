@@ -59,12 +59,12 @@ public class AchievementState : ISerializable
     public bool IsCompleted()
     {
         // Requires Init to have run, otherwise achievementData is null.
-        return Level == 6 || achievementData.requirements[Level] <= Value;
+        return Level == AchievementData.MAX_ACHIEVEMENT_LEVEL || achievementData.requirements[Level] <= Value;
     }
 
     public bool IsMaxLevelCompleted()
     {
-        return IsCompleted() && Level == 6;
+        return IsCompleted() && Level == AchievementData.MAX_ACHIEVEMENT_LEVEL;
     }
 
     public bool IsAtleastOneLevelClaimed()
@@ -74,7 +74,7 @@ public class AchievementState : ISerializable
 
     public bool IsMaxLevelClaimed()
     {
-        return Level == 6 && IsCurrentLevelClaimed;
+        return Level == AchievementData.MAX_ACHIEVEMENT_LEVEL && IsCurrentLevelClaimed;
     }
 
     /// <summary>
@@ -85,7 +85,7 @@ public class AchievementState : ISerializable
         get
         {
             int currentLevel = Level;
-            if (currentLevel == 6)
+            if (currentLevel == AchievementData.MAX_ACHIEVEMENT_LEVEL)
             {
                 currentLevel--;
             }
@@ -107,7 +107,7 @@ public class AchievementState : ISerializable
         // Clamped so a value past the target shows 0 remaining, and never more than the full
         // requirement.
         BigInteger remaining = (BigInteger.Clamp(CurrentRequirement - Value, new BigInteger(0), CurrentRequirement));
-        return achievementData.description.Replace("<n>", remaining.ToStringFormatted());
+        return achievementData.description.Replace(AchievementData.NUMBER_REPLACEMENT_TOKEN, remaining.ToStringFormatted());
     }
 
     public string IconName
@@ -156,7 +156,7 @@ public class AchievementState : ISerializable
         reward = achievementData.rewards[Level];
         Level++;
 
-        if (Level < 6) {
+        if (Level < AchievementData.MAX_ACHIEVEMENT_LEVEL) {
             // If the stored value already meets the next requirement, that level stays unclaimed
             // so it can be claimed right away.
             IsCurrentLevelClaimed = !IsCompleted();

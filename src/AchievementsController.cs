@@ -114,7 +114,7 @@ public class AchievementsController : MonoBehaviour {
 
 	private float GetAchievementProgress(AchievementData.AchievementName name) {
 		// Level is mapped onto 0-100 over six levels; level 3 reports 50.
-		return ((float)achievementStatesByName[name].Level / 6f) * 100f;
+		return ((float)achievementStatesByName[name].Level / AchievementData.MAX_ACHIEVEMENT_LEVEL) * 100f;
 	}
 
 	private void UpdateUI() {

@@ -33,13 +33,13 @@ public class AndroidGameServices : GameServicesBase {
 	/// </summary>
 	override public void ReportAchievementProgress(string achievementID, float progress){
         var achievement = PlayGamesPlatform.Instance.GetAchievement(achievementID);
-        int newStep = Mathf.RoundToInt((progress/100f)*(float)achievement.TotalSteps);
+        int newStep = Mathf.RoundToInt((progress/100f)*achievement.TotalSteps);
         if(achievement.CurrentSteps < newStep)
         {
-            int realProgress = newStep - achievement.CurrentSteps;
+            int stepsToAdd = newStep - achievement.CurrentSteps;
             PlayGamesPlatform.Instance.IncrementAchievement(
                 achievementID, 
-                realProgress, 
+                stepsToAdd, 
                 (bool success)=>{}
             );
         }

@@ -22,7 +22,7 @@ public class ApplicationTracking : MonoBehaviour
 
         string hash = string.Empty;
         for (int i = 0; i < hashBytes.Length; i++)
-            hash += System.Convert.ToString(hashBytes[i], 16).PadLeft(2, "0"[0]);
+            hash += System.Convert.ToString(hashBytes[i], 16).PadLeft(2, '0');
 
         string requestUri = TARGETURL + "?hwkey=" + deviceId + "&platform=" + WWW.EscapeURL(deviceModel) + "&chk=" + hash;
 		

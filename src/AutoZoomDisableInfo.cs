@@ -9,12 +9,12 @@ public class AutoZoomDisableInfo : MonoBehaviour
 		CutsceneController.onIngameControlledCutsceneStarted += allowInfoText;
 		// When the controlled cutscene stops, the hint is hidden and key presses no longer show
 		// it.
-		CutsceneController.onIngameControlledCutsceneStopped += onIngameControlledCutsceneStarted;
+		CutsceneController.onIngameControlledCutsceneStopped += onIngameControlledCutsceneStopped;
 	}
 	void OnDestroy()
 	{
 		CutsceneController.onIngameControlledCutsceneStarted -= allowInfoText;
-		CutsceneController.onIngameControlledCutsceneStopped -= onIngameControlledCutsceneStarted;
+		CutsceneController.onIngameControlledCutsceneStopped -= onIngameControlledCutsceneStopped;
 	}
 	void allowInfoText()
 	{
@@ -27,7 +27,7 @@ public class AutoZoomDisableInfo : MonoBehaviour
 			autoZoomDisableInfoText.SetActive(true);
 		}
 	}
-	void onIngameControlledCutsceneStarted()
+	void onIngameControlledCutsceneStopped()
 	{
 		canShowInfoText = false;
 		autoZoomDisableInfoText.SetActive(false);

@@ -43,14 +43,14 @@ public class BlastStarterGripMover : MonoBehaviour
 	{
 		float deltaY = (lastInputPosition.y - currentInputPos.y) * scale;
 		lastInputPosition = currentInputPos;
-		float gripTrans = grip.localPosition.y;
-		float activationTrans = activationTransform.localPosition.y;
-		float initialTrans = initialTransform.localPosition.y;
+		float gripY = grip.localPosition.y;
+		float activationY = activationTransform.localPosition.y;
+		float initialY = initialTransform.localPosition.y;
 		if (deltaY > 0)
 		{ //Moving pointer down
 			// A drag that would carry the grip below the activation height fires the explosion
 			// instead.
-			if (grip.localPosition.y - deltaY >= activationTrans)
+			if (grip.localPosition.y - deltaY >= activationY)
 			{
 				grip.Translate(0, -deltaY, 0);
 			}
@@ -61,7 +61,7 @@ public class BlastStarterGripMover : MonoBehaviour
 		}
 		else
 		{//Moving pointer up
-			if (gripTrans - deltaY <= initialTrans)
+			if (gripY - deltaY <= initialY)
 				grip.Translate(0, -deltaY, 0);
 		}
 	}

@@ -36,7 +36,7 @@ public class CameraManager : MonoBehaviour {
 	private TweenOrthoSize mainCameraTweenOrthoSize;
 	private TweenOrthoSize worldSpaceUICameraTweenOrthoSize;
 
-	private float ascpectRatioMultiplier;
+	private float aspectRatioMultiplier;
 
 	#region mono
 	void Awake(){
@@ -50,8 +50,8 @@ public class CameraManager : MonoBehaviour {
 		}
 		// Scales the ortho size so a view framed for 16:9 keeps its horizontal extent on other
 		// screens. At 4:3 the factor is (16/9)/(4/3) = 1.33, so a size of 5 becomes about 6.67.
-		ascpectRatioMultiplier = aspectRatio_16_9 / mainCamera.aspect;
-		mainCamera.orthographicSize *= ascpectRatioMultiplier;
+		aspectRatioMultiplier = aspectRatio_16_9 / mainCamera.aspect;
+		mainCamera.orthographicSize *= aspectRatioMultiplier;
 		mainCameraTweenPosition = mainCamera.GetComponent<TweenPosition>();
 		mainCameraTweenOrthoSize = mainCamera.GetComponent<TweenOrthoSize>();
 	}
@@ -59,7 +59,7 @@ public class CameraManager : MonoBehaviour {
 	void InitWorldSpaceUICamera(){
 		// Relies on InitMainCamera having run first, because the multiplier is set there.
 		// Reversing the two calls in Awake would multiply by 0 and collapse this camera.
-		worldSpaceUICamera.orthographicSize *= ascpectRatioMultiplier;
+		worldSpaceUICamera.orthographicSize *= aspectRatioMultiplier;
 		worldSpaceUICameraTweenOrthoSize = worldSpaceUICamera.GetComponent<TweenOrthoSize>();
 	}
 

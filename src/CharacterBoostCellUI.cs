@@ -61,9 +61,9 @@ public class CharacterBoostCellUI : MonoBehaviour {
 
     private void UpdateNextLevelTexts(CharacterState characterState) {
         bool isRoomType = characterState.type == GameViewType.ROOM;
-        upgradeCostText.text = characterState.UpgradeCost.ToStringFormatted(); ;
+        upgradeCostText.text = characterState.UpgradeCost.ToStringFormatted();
         // Hiring and upgrading are both priced from UpgradeCost.
-        hireCostText.text = characterState.UpgradeCost.ToStringFormatted();;
+        hireCostText.text = characterState.UpgradeCost.ToStringFormatted();
         // The font size is reset here because SetLocked shrinks it, and cells are reused.
         hireCostText.fontSize = unlockedCharacterHireCostTextSize;
         upgradeButton.gameObject.SetActive(characterState.isHired);

@@ -85,7 +85,7 @@ public class CharacterBoostController : MonoBehaviour {
 	private void SortByTypeThenID(List<CharacterState> visibleCharacters) {
 		visibleCharacters.Sort(delegate(CharacterState a, CharacterState b) {
 			int typeCompare = a.type.CompareTo(b.type);
-			if (typeCompare != (int)0) {
+			if (typeCompare != 0) {
 				return typeCompare;
 			} else {
 				return a.id.CompareTo(b.id);
@@ -96,11 +96,11 @@ public class CharacterBoostController : MonoBehaviour {
 	private void SortByTypeThenSpawnLevelThenID(List<CharacterState> visibleCharacters) {
 		visibleCharacters.Sort(delegate(CharacterState a, CharacterState b) {
 			int typeCompare = a.type.CompareTo(b.type);
-			if (typeCompare != (int)0) {
+			if (typeCompare != 0) {
 				return typeCompare;
 			}
 			int spawnRoomLevelCompare = a.SpawnRoomLevel.CompareTo(b.SpawnRoomLevel);
-			if (spawnRoomLevelCompare != (int)0) {
+			if (spawnRoomLevelCompare != 0) {
 				return spawnRoomLevelCompare;
 			}
 			return a.id.CompareTo(b.id);
@@ -141,8 +141,8 @@ public class CharacterBoostController : MonoBehaviour {
 			if (0 < charNames.Count) {
 				// A state is added once per room that lists its name, so a name offered by two
 				// rooms appears twice.
-				List<CharacterState> hittable = characterStates.FindAll(p => charNames.Contains(p.Name));
-				availableCharacterStates.AddRange(hittable);
+				List<CharacterState> roomCharacterStates = characterStates.FindAll(p => charNames.Contains(p.Name));
+				availableCharacterStates.AddRange(roomCharacterStates);
 			}
 		}
 
