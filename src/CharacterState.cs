@@ -19,10 +19,9 @@ public class CharacterState : TimeRecorderStateBase
     const float OneCharacterMaxLevelBonus = 100f / 6f;
 
     /// <summary>
-    /// Sum 1 + 2 + ... + 30 = 465, the total for a character with 30 upgrades; the literal 465f
-    /// below repeats this value.
+    /// Sum 1 + 2 + ... + 30 = 465, the total for a character with 30 upgrades.
     /// </summary>
-    const int AllLevelFactor = 465;
+    const float AllLevelFactor = 465f;
 
     public CharacterState(SerializationInfo info, StreamingContext context) : base(info, context)
     {
@@ -170,7 +169,7 @@ public class CharacterState : TimeRecorderStateBase
         for (int i = 1; i <= level; i++) {
             bonus += i;
         }
-        return (bonus / 465f) * OneCharacterMaxLevelBonus;
+        return (bonus / AllLevelFactor) * OneCharacterMaxLevelBonus;
     }
 
     /// <summary>
@@ -179,6 +178,6 @@ public class CharacterState : TimeRecorderStateBase
     /// </summary>
     public float GetNextLevelLuckBonusPercent() {
         var nextLevel = level + 1;
-        return (nextLevel / 465f) * OneCharacterMaxLevelBonus;
+        return (nextLevel / AllLevelFactor) * OneCharacterMaxLevelBonus;
     }
 }

@@ -15,7 +15,7 @@ public class CommonRoomUIEffects : MonoBehaviour
 	void InitRoomLevelUpUIEffects()
 	{
 		// Expects at least four children in the pool, which become room ids 0 to 3.
-		for(int i = 0; i < 4; ++i)
+		for(int i = 0; i < RoomData.ROOM_COUNT; ++i)
 		{
 			var effect = roomLevelUpEffectPool.transform.GetChild(i).GetComponent<RoomLevelUpUIEffect>();
 			effect.roomId = i;

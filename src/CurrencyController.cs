@@ -78,9 +78,7 @@ public class CurrencyController : MonoBehaviour {
 	}
 
 	private static BigInteger GetAllCoinPerSecond() {
-		BigInteger characterCoinPerSecond = CharacterBoostController.GetCoinPerSecond();
-
-		return characterCoinPerSecond;
+		return CharacterBoostController.GetCoinPerSecond();
 	}
 	private class RoomTapCoinEarning {
 		public BigInteger coin;
@@ -185,7 +183,7 @@ public class CurrencyController : MonoBehaviour {
 
 	public static float GetValueToMaxProgressAsFloat(BigInteger progress, BigInteger max) {
 		// Zero progress returns early, so max is never divided into zero progress.
-		if (progress == (BigInteger)0) {
+		if (progress == 0) {
 			return 0;
 		}
 		if (max <= progress) {

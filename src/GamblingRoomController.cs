@@ -228,17 +228,17 @@ public class GamblingRoomController : MonoBehaviour
     /// </summary>
     private string GetRewardDisplayName(GamblingReward reward)
     {
-        string rewardValue = "BAD LUCK!";
+        string displayName = "BAD LUCK!";
 
         if (reward.type == RewardType.COIN)
         {
-            rewardValue = GetCoinRewardValue(reward.value).ToStringFormatted() + "\nMONEY";
+            displayName = GetCoinRewardValue(reward.value).ToStringFormatted() + "\nMONEY";
         }
         else if (reward.type == RewardType.BOOST)
         {
-            rewardValue = reward.boost.GetDisplayName().ToUpperInvariant() + "\nBONUS";
+            displayName = reward.boost.GetDisplayName().ToUpperInvariant() + "\nBONUS";
         }
-        return rewardValue;
+        return displayName;
     }
 
     private void ConsumeGamblingReward(GamblingReward reward)

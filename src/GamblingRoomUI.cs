@@ -95,7 +95,7 @@ public class GamblingRoomUI : MonoBehaviour
         }
     }
 
-    public void StartGamblingReel(int tierIndex, string boostName)
+    public void StartGamblingReel(int tierIndex, string rewardText)
     {
         gamblingReelAnimators[tierIndex].SetTrigger("Start");
 
@@ -105,8 +105,8 @@ public class GamblingRoomUI : MonoBehaviour
         // before triggering.
         gamblingReelHandleAnimators[tierIndex].SetTrigger("Start");
 
-        gamblingReelTexts[tierIndex].text = boostName;
-        AudioManager.PlayClip(gamblingReelSFX, 1f, false, -1f);
+        gamblingReelTexts[tierIndex].text = rewardText;
+        AudioManager.PlayClip(gamblingReelSFX);
 
         // The stop trigger fires after a fixed 2 seconds regardless of the animation's real
         // length.

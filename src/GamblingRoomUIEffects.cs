@@ -21,9 +21,9 @@ public class GamblingRoomUIEffects : MonoBehaviour
 
     public void OnCoinRewardEarned(BigInteger value)
     {
-        GameObject obj;
+        GameObject effect;
         // While every pooled effect is still showing, this reward shows none.
-        if (!gamblingCoinRewardValueEffectPool.TryGetNextObject(out obj))
+        if (!gamblingCoinRewardValueEffectPool.TryGetNextObject(out effect))
         {
             return;
         }
@@ -32,9 +32,9 @@ public class GamblingRoomUIEffects : MonoBehaviour
         // one, and with none active the first.
         int activePoolPosition = Mathf.Clamp(gamblingCoinRewardValueEffectPool.ActiveObjectCount() - 1, 0,  effectPositions.Length - 1);
 
-        obj.transform.localPosition = effectPositions[activePoolPosition].localPosition;
+        effect.transform.localPosition = effectPositions[activePoolPosition].localPosition;
 
-        var texts = obj.GetComponentsInChildren<Text>();
+        var texts = effect.GetComponentsInChildren<Text>();
         var valueStr = value.ToStringFormatted();
 
         for (var i = 0; i < texts.Length; i++)

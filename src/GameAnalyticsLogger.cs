@@ -60,7 +60,7 @@ public class GameAnalyticsLogger : IAnalyticsLogger{
     }
 
     public void LogPrestigeRoomUpgradeAvailabilityOnQuit(bool canUpgrade){
-        GameAnalytics.NewDesignEvent("PrestigeAvailabilityOnQuit", canUpgrade ? (float)1 : (float)0);
+        GameAnalytics.NewDesignEvent("PrestigeAvailabilityOnQuit", canUpgrade ? 1f : 0f);
     }
 
     /// <summary>

@@ -65,14 +65,13 @@ public class GameClient : MonoBehaviour
     /// </summary>
     static DateTime GetSyncedNetworkTime() {
         float secondsSinceLastNetworkTimeSync = Time.realtimeSinceStartup - localTimeAtSync;
-        DateTime syncedNetworkTime = networkTimeAtSync.AddSeconds (secondsSinceLastNetworkTimeSync);
-        return syncedNetworkTime;
+        return networkTimeAtSync.AddSeconds (secondsSinceLastNetworkTimeSync);
     }
     #endregion
 	
 	// Takes one network stamp
     #region synctime2
-    private static void SyncNetworkTime2()
+    private static void SyncNetworkTimeNtp()
 	{
 		// localTimeAtSync is reset first, so IsSynced reports false until the response has been
 		// parsed.
@@ -126,8 +125,8 @@ public class GameClient : MonoBehaviour
     private static IPEndPoint hostEntry;
 
     private SyncThread syncThread;
-    private static DateTime networkTimeAtSync2 = DateTime.MinValue;
-    private static void SyncNetworkTime8()
+    private static DateTime asyncNetworkTimeAtSync = DateTime.MinValue;
+    private static void SyncNetworkTimeAsync()
     {
         if (!isSyncing && nextTryLocalTime < Time.realtimeSinceStartup)
         {
@@ -240,7 +239,7 @@ public class GameClient : MonoBehaviour
                 ulong intPart = (ulong)ntpData[40] << 24 | (ulong)ntpData[41] << 16 | (ulong)ntpData[42] << 8 | (ulong)ntpData[43];
                 ulong fractPart = (ulong)ntpData[44] << 24 | (ulong)ntpData[45] << 16 | (ulong)ntpData[46] << 8 | (ulong)ntpData[47];
                 ulong milliseconds = (intPart * 1000) + ((fractPart * 1000) / 0x100000000L);
-                networkTimeAtSync2 = (new DateTime(1900, 1, 1)).AddMilliseconds((long)milliseconds);
+                asyncNetworkTimeAtSync = (new DateTime(1900, 1, 1)).AddMilliseconds((long)milliseconds);
             } catch(Exception)
             {
             }
@@ -261,7 +260,7 @@ public class GameClient : MonoBehaviour
     /// </summary>
     void FixedUpdate ()
     {
-        DateTime networkTimeAtSync = syncThread.networkTimeAtSync2;
+        DateTime networkTimeAtSync = syncThread.receivedNetworkTime;
         // The sync point is taken only when a new timestamp arrives, so the same reply never
         // resets localTimeAtSync twice.
         if(networkTimeAtSync != DateTime.MinValue && networkTimeAtSync != GameClient.networkTimeAtSync)
@@ -377,12 +376,12 @@ public class SyncThread {
     private object m_Lock = new object();
     
     Thread m_Thread;
-    private DateTime networkTimeAtSync2Value = DateTime.MinValue;
+    private DateTime receivedNetworkTimeValue = DateTime.MinValue;
     /// <summary>
     /// Written by the worker thread and read by GameClient.FixedUpdate, under the lock so that no
     /// half-written value is read. It remains MinValue until the first successful query.
     /// </summary>
-    public DateTime networkTimeAtSync2 { get { lock (m_Lock) { return networkTimeAtSync2Value; } } }
+    public DateTime receivedNetworkTime { get { lock (m_Lock) { return receivedNetworkTimeValue; } } }
 
 	// Use this for initialization
 	public virtual void Start () {
@@ -403,19 +402,19 @@ public class SyncThread {
     {
         while(true) {
             Thread.Sleep(3000);
-            bool shoudSync = false;
+            bool syncRequested = false;
             lock(m_Lock) {
                 if(shouldSync) {
-                    shoudSync = true;
+                    syncRequested = true;
                     shouldSync = false;
                 }
             }
-            if(shoudSync) {
-                SyncNetworkTime2();
+            if(syncRequested) {
+                QueryNetworkTime();
             }
         }
     }
-    private void SyncNetworkTime2()
+    private void QueryNetworkTime()
     {
         var ntpData = new byte[48];
         ntpData[0] = 0x1B;
@@ -435,7 +434,7 @@ public class SyncThread {
             ulong intPart = (ulong)ntpData[40] << 24 | (ulong)ntpData[41] << 16 | (ulong)ntpData[42] << 8 | (ulong)ntpData[43];
             ulong fractPart = (ulong)ntpData[44] << 24 | (ulong)ntpData[45] << 16 | (ulong)ntpData[46] << 8 | (ulong)ntpData[47];
             ulong milliseconds = (intPart * 1000) + ((fractPart * 1000) / 0x100000000L);
-            lock (m_Lock) { networkTimeAtSync2Value = (new DateTime(1900, 1, 1)).AddMilliseconds((long)milliseconds); }
+            lock (m_Lock) { receivedNetworkTimeValue = (new DateTime(1900, 1, 1)).AddMilliseconds((long)milliseconds); }
         } catch(Exception)
         {
         }
