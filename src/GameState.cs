@@ -203,7 +203,7 @@ public class GameState : ISerializable
     {
         try
         {
-            var loadedGameState = TryLoadFromStreamingAssets();
+            var loadedGameState = TryLoadFromSaveFile();
             
             // Taken before any restart or reset, so offline time always counts from the last real
             // save.
@@ -248,7 +248,7 @@ public class GameState : ISerializable
         globalState.currentPlayThroughIndex = gs.globalState.currentPlayThroughIndex;
     }
 
-    GameState TryLoadFromStreamingAssets()
+    GameState TryLoadFromSaveFile()
     {
         IFormatter formatter = new BinaryFormatter();
 
@@ -264,11 +264,10 @@ public class GameState : ISerializable
         savedGameBytes = HashUtils.RemoveHash(savedGameBytes);
 
         var stream = new MemoryStream(savedGameBytes);
-        var loadedGameState = (GameState)formatter.Deserialize(stream);
-        return loadedGameState;
+        return (GameState)formatter.Deserialize(stream);
     }
 
-    GameState TryLoadFromResources()
+    GameState TryLoadFromSaveFileSimple()
     {
 		IFormatter formatter = new BinaryFormatter();
 		FileStream fileStream = File.Open(PersistenceDataPath, FileMode.Open);
@@ -385,8 +384,7 @@ public class GameState : ISerializable
             instance.lastWentToOfflineSaveTime = networkTime;
         }
 
-        var elapsed = Convert.ToInt64(networkTime.Subtract(instance.lastWentToOfflineSaveTime).TotalSeconds);
-        return elapsed;
+        return Convert.ToInt64(networkTime.Subtract(instance.lastWentToOfflineSaveTime).TotalSeconds);
     }
 
     public static long GetElapsedTimeSinceSaveInSeconds()
@@ -400,8 +398,6 @@ public class GameState : ISerializable
             instance.saveTime = networkTime;
         }
 
-        var elapsed = Convert.ToInt64(networkTime.Subtract(instance.saveTime).TotalSeconds);
-
-        return elapsed;
+        return Convert.ToInt64(networkTime.Subtract(instance.saveTime).TotalSeconds);
     }
 }

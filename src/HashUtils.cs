@@ -17,15 +17,14 @@ public class HashUtils
             for (int j = 0; j < 8; j++)
                 value = value * 256 + input[i * 8 + (7 - j)];
             // Multiplications wrap silently in the default unchecked context.
-            hash = hash * 13 + Convert.ToInt64(value);
+            hash = hash * 13 + value;
         }
         // The remaining length mod 8 bytes are added one at a time; for example, 13 bytes leave 5.
         for (int i = 0; i < (length & 7); i++)
             hash = hash * 13 + input[(length / 8 * 8) + i];
         // BitConverter uses machine byte order; IsHashValid reads the stored checksum back the
         // same way.
-        byte[] result = BitConverter.GetBytes(hash);
-        return result;
+        return BitConverter.GetBytes(hash);
     }
 
     public static byte[] AddHash(byte[] data)
@@ -44,12 +43,12 @@ public class HashUtils
     {
         if (data == null)
             return false;
-        int hashLenth = 8;
+        int hashLength = 8;
         // Eight bytes or fewer cannot hold a payload plus its checksum, so such data fails.
-        if (data.Length <= hashLenth)
+        if (data.Length <= hashLength)
             return false;
-        Int64 receivedHash = BitConverter.ToInt64(data, data.Length - hashLenth);
-        Int64 actualHash = Convert.ToInt64(BitConverter.ToInt64(CalculateHash(data, true), 0));
+        Int64 receivedHash = BitConverter.ToInt64(data, data.Length - hashLength);
+        Int64 actualHash = BitConverter.ToInt64(CalculateHash(data, true), 0);
         return actualHash == receivedHash;
     }
 

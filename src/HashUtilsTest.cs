@@ -19,9 +19,9 @@ public class HashUtilsTest
 		byte[] dataWithoutHash = HashUtils.RemoveHash(dataWithHash);
 		// The round trip shows that RemoveHash strips exactly the 8 checksum bytes and leaves the
 		// payload unchanged.
-		char[] cc = new char[dataWithoutHash.Length/2];
-		System.Buffer.BlockCopy(dataWithoutHash, 0, cc, 0, dataWithoutHash.Length);
-		string outputStr = new string(cc);
+		char[] outputChars = new char[dataWithoutHash.Length/2];
+		System.Buffer.BlockCopy(dataWithoutHash, 0, outputChars, 0, dataWithoutHash.Length);
+		string outputStr = new string(outputChars);
 
 		if (str != outputStr)
 		{

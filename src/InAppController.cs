@@ -24,8 +24,7 @@ public class InAppController : MonoBehaviour
     /// </summary>
     public void UpdateOfferTexts(bool discount = false)
     {
-        List<VirtualCurrencyPack> allCurrencyPacks = new List<VirtualCurrencyPack>();
-        allCurrencyPacks = StoreInfo.CurrencyPacks;
+        List<VirtualCurrencyPack> allCurrencyPacks = StoreInfo.CurrencyPacks;
 
         foreach (VirtualCurrencyPack pVI in allCurrencyPacks)
         {

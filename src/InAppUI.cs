@@ -59,7 +59,7 @@ public class InAppUI : MonoBehaviour
     public Transform ScrollView;
 
     private Image faderImage = null;
-    private ScrollRect sc = null;
+    private ScrollRect scrollRect = null;
 
     /// <summary>
     /// At the start of the game we make sure the panel and the fader are deactivated
@@ -77,7 +77,7 @@ public class InAppUI : MonoBehaviour
         faderTransform.gameObject.SetActive(false);
         
         //Get attached ScrollRect Component
-        sc = ScrollView.GetComponent<ScrollRect>();
+        scrollRect = ScrollView.GetComponent<ScrollRect>();
 
         //We make sure that the normal offers are enabled at the intro
         SetOfferButtons(false);
@@ -104,7 +104,7 @@ public class InAppUI : MonoBehaviour
             }
 
             //Mandatory lines for ScrollRect components
-            sc.content = normalInAppButtons.GetComponent<RectTransform>();
+            scrollRect.content = normalInAppButtons.GetComponent<RectTransform>();
             SetOfferButtons(false);
 
             inAppPanel.gameObject.SetActive(visible);
@@ -123,7 +123,7 @@ public class InAppUI : MonoBehaviour
             InAppController.instance.UpdateOfferTexts(true);
 
             //Mandatory lines for ScrollRect components
-            sc.content = specialInAppButtons.GetComponent<RectTransform>();
+            scrollRect.content = specialInAppButtons.GetComponent<RectTransform>();
             SetOfferButtons(true);
 
             inAppPanel.gameObject.SetActive(visible); //Show panel, after resetting Scrollview

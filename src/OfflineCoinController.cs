@@ -147,7 +147,7 @@ public class OfflineCoinController : MonoBehaviour
         }
 
         // BigInteger comparison; zero or less hides the button.
-        bool isRewardAvailable = (BigInteger)0 < offlineCoinState.coinReward;
+        bool isRewardAvailable = 0 < offlineCoinState.coinReward;
         offlineCoinButton.SetActive(isRewardAvailable);
         SetOfflineCoinButtonActivation(isRewardAvailable);
     }

@@ -11,7 +11,7 @@ public static class ParticleSystemUtils {
 	/// after EFFECT_LIFETIME seconds. worldPositionStays as in Transform.SetParent.
 	/// </summary>
 	public static ParticleSystem InstantiateEffectUnder(GameObject effectPrefab, Transform parent, bool worldPositionStays) {
-		GameObject effect = (GameObject)Object.Instantiate(effectPrefab);
+		GameObject effect = Object.Instantiate(effectPrefab);
 		effect.transform.SetParent(parent, worldPositionStays);
 		ParticleSystem ps = effect.GetComponentInChildren<ParticleSystem>();
 		ps.Play();

@@ -82,7 +82,7 @@ public class PrestigeRoomController : MonoBehaviour {
 
     void OnDestroy () {
         CurrencyController.onCoinModified -= UpdateUpgradeAvailability;
-        TutorialController.onTutorialCompleted -= InitConditionaltutorialInfoAfterNormalTutorialcompletion;
+        TutorialController.onTutorialCompleted -= InitConditionalTutorialInfoAfterNormalTutorialCompletion;
         GameController.onGameViewChanged -= OnGameViewChanged;
     }
     
@@ -98,15 +98,15 @@ public class PrestigeRoomController : MonoBehaviour {
             {
                 // Tracking of the conditional hint starts only after the normal tutorial finishes;
                 // the handler unsubscribes itself after one call.
-                TutorialController.onTutorialCompleted += InitConditionaltutorialInfoAfterNormalTutorialcompletion;
+                TutorialController.onTutorialCompleted += InitConditionalTutorialInfoAfterNormalTutorialCompletion;
             }
         }
     }
 
-    private void InitConditionaltutorialInfoAfterNormalTutorialcompletion()
+    private void InitConditionalTutorialInfoAfterNormalTutorialCompletion()
     {
         InitConditionalTutorialInfo();
-        TutorialController.onTutorialCompleted -= InitConditionaltutorialInfoAfterNormalTutorialcompletion;
+        TutorialController.onTutorialCompleted -= InitConditionalTutorialInfoAfterNormalTutorialCompletion;
     }
 
     private void InitConditionalTutorialInfo()
@@ -162,10 +162,10 @@ public class PrestigeRoomController : MonoBehaviour {
             // seconds still schedules 20 minutes ahead, and a huge quotient is capped at one year.
             requiredTimeInSeconds = System.Math.Max(requiredTimeInSeconds, 1200);
 
-            double maxOneDayInSecond = System.TimeSpan.FromDays(365).TotalSeconds;
-            if (maxOneDayInSecond < requiredTimeInSeconds)
+            double maxOneYearInSeconds = System.TimeSpan.FromDays(365).TotalSeconds;
+            if (maxOneYearInSeconds < requiredTimeInSeconds)
             {
-                requiredTimeInSeconds = maxOneDayInSecond;
+                requiredTimeInSeconds = maxOneYearInSeconds;
             }
 
             result = GameClient.GetLocalTime().Add(System.TimeSpan.FromSeconds(requiredTimeInSeconds));
@@ -281,7 +281,7 @@ public class PrestigeRoomController : MonoBehaviour {
     void PlayLevelUpCutscene () {
         CutsceneController.instance.StartCutscene (false);
 
-        if (Level == 17) {
+        if (Level == (int)CustomLevels.Explosion) {
             var explosion = GameObject.FindObjectOfType<ExplosionCutsceneController> ();
             // Level 17 uses the explosion sequence instead of a custom cutscene. Both paths end in
             // OnCustomCutsceneFinished.
@@ -308,7 +308,7 @@ public class PrestigeRoomController : MonoBehaviour {
         float meteorShowWaitTime = 0.0f;
         // Level 16 and levels above 17 wait 5 seconds first so the meteor shot can show before the
         // level-up visuals.
-        if (Level > 17 || Level == 16) {
+        if (Level > (int)CustomLevels.Explosion || Level == (int)CustomLevels.MeteorSighting) {
             meteorShowWaitTime = 5.0f;
         }
 
@@ -325,8 +325,7 @@ public class PrestigeRoomController : MonoBehaviour {
 
     public static BigInteger GetBoostValue (BigInteger baseValue) {
         // Returns only the extra amount on top of baseValue, not baseValue plus the boost.
-        BigInteger boostedVal = baseValue * GetAllBoostPercent() / 100;
-        return boostedVal;
+        return baseValue * GetAllBoostPercent() / 100;
     }
 
     /// <summary>

@@ -51,7 +51,7 @@ public class PrestigeRoomGFX : RoomGFXBase
 	/// Keeps at most two level sets alive. The older previous set is destroyed, the current one
 	/// becomes previous, and a fresh copy of the prefab becomes current.
 	/// </summary>
-	void ShiftToCurrentLevelRoomElements(RoomElements clrePrefab)
+	void ShiftToCurrentLevelRoomElements(RoomElements currentLevelRoomElementsPrefab)
 	{
 		if (previousLevelRoomElements) 
 		{
@@ -59,7 +59,7 @@ public class PrestigeRoomGFX : RoomGFXBase
 		}
 
 		previousLevelRoomElements = currentLevelRoomElements;
-		currentLevelRoomElements = Instantiate (clrePrefab) as RoomElements;
+		currentLevelRoomElements = Instantiate (currentLevelRoomElementsPrefab);
 		// Passing false keeps the prefab's local layout under this room instead of its world
 		// position.
 		currentLevelRoomElements.gameObject.transform.SetParent (transform, false);
