@@ -82,11 +82,11 @@ public class ProjectState : ISerializable
         UpdateProjectData(ref nextProjectData, 2);
     }
 
-    void UpdateProjectData(ref ProjectData project, int index)
+    void UpdateProjectData(ref ProjectData project, int offset)
     {
         // The current project is last completed + 1 and the next is + 2; past the end of the list,
         // either becomes null.
-        int projectIndex = lastCompletedProject + index;
+        int projectIndex = lastCompletedProject + offset;
         if (projectIndex < projectDatas.Count)
         {
             project = projectDatas[projectIndex];

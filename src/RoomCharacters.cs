@@ -16,7 +16,7 @@ public class RoomCharacters : ChildrenActivationByName
 		characters = new List<StaticCharacterAI>();
 
 		for(int i = 0 ; i < characterPrefabs.Count ; i++) {
-			GameObject character = (GameObject)Instantiate(characterPrefabs[i]);
+			GameObject character = Instantiate(characterPrefabs[i]);
 			character.name = characterPrefabs[i].name;
 
 			character.transform.parent = transform;

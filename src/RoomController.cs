@@ -150,21 +150,21 @@ public class RoomController : TouchReceiver
 	}
 
 	void BindWithGFX() {
-		RoomGFX[] tempRoomArray = FindObjectsOfType<RoomGFX>();
-		for (int i = 0 ; i < tempRoomArray.Length; i++) {
-			if (tempRoomArray[i].id == id) {
-				roomGFX = tempRoomArray[i];
+		RoomGFX[] roomGFXs = FindObjectsOfType<RoomGFX>();
+		for (int i = 0 ; i < roomGFXs.Length; i++) {
+			if (roomGFXs[i].id == id) {
+				roomGFX = roomGFXs[i];
 				break;
 			}
 		}
 	}
 
 	void BindWithUI() {
-		RoomUI[] tempRoomArray = FindObjectsOfType<RoomUI>();
-		for (int i = 0 ; i < tempRoomArray.Length; i++) {
-			if (tempRoomArray[i].id == id) {
-				roomUI = tempRoomArray[i];
-				tempRoomArray[i].SetRoomController (this);
+		RoomUI[] roomUIs = FindObjectsOfType<RoomUI>();
+		for (int i = 0 ; i < roomUIs.Length; i++) {
+			if (roomUIs[i].id == id) {
+				roomUI = roomUIs[i];
+				roomUIs[i].SetRoomController (this);
 				break;
 			}
 		}
@@ -663,13 +663,13 @@ public class RoomController : TouchReceiver
 
 	public static BigInteger GetFixCoinBaseAllRoomAverage()
 	{
-		BigInteger averageFixCoinBase = new BigInteger(0);
+		BigInteger fixCoinBaseSum = new BigInteger(0);
 		foreach(RoomController room in roomControllers)
 		{
-			averageFixCoinBase += room.roomState.GetFixCoinBase();
+			fixCoinBaseSum += room.roomState.GetFixCoinBase();
 		}
 		// Integer average; an empty list would divide by zero.
-		return averageFixCoinBase / roomControllers.Count;
+		return fixCoinBaseSum / roomControllers.Count;
 	}
 	
 	/// <summary>

@@ -15,7 +15,7 @@ public class RoomGuestCharacters : MonoBehaviour
 
 		for (int i = 0; i < starterCharacters.Count; ++i) 
 		{
-			GameObject guest = (GameObject)Instantiate(starterCharacters[i]);
+			GameObject guest = Instantiate(starterCharacters[i]);
 			guest.name = starterCharacters [i].name;
 
 			guest.GetComponent<CharacterAI> ().InstantlyPlaceInRoom (roomGFXBase);

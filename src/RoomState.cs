@@ -308,8 +308,8 @@ public class RoomState : TimeRecorderStateBase, ISerializable
     private BigInteger GetDepletionPerSecondFor(BigInteger maxValue)
     {
         // targetAmount / depletionTime, modulo to take care of remainder
-        BigInteger depletionTime = (BigInteger)GetProductivityDepletionTime();
-        return (maxValue / depletionTime) + ((BigInteger)0 < (maxValue % depletionTime) ? (BigInteger)1 : (BigInteger)0);
+        BigInteger depletionTime = GetProductivityDepletionTime();
+        return (maxValue / depletionTime) + (0 < maxValue % depletionTime ? 1 : 0);
     }
 
     public List<string> GetAvailableCharacters()
