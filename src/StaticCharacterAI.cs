@@ -32,7 +32,7 @@ public class StaticCharacterAI : MonoBehaviour {
 			if(idleClipCount == 0){
 				allAnimationClips = animatorController.runtimeAnimatorController.animationClips;
 				// Computed once and cached, because 0 means "not yet counted". The clip array is
-				// filled here, so GetCurrentIdleClipLenght depends on this having run.
+				// filled here, so GetCurrentIdleClipLength depends on this having run.
 				idleClipCount = allAnimationClips.Length;
 				if(canWork){
 					// Assumes the working and cheering clips come after all idle clips in the clip
@@ -63,7 +63,7 @@ public class StaticCharacterAI : MonoBehaviour {
 	private IEnumerator DoRandomIdles(){
 		while (true) {
 			StartRandomIdle();
-			yield return new WaitForSeconds(GetCurrentIdleClipLenght());
+			yield return new WaitForSeconds(GetCurrentIdleClipLength());
 		}
 	}
 
@@ -82,7 +82,7 @@ public class StaticCharacterAI : MonoBehaviour {
 		animatorController.SetFloat ("IdleBlend", currentIdleClipIndex * divisor);
 	}
 
-	private float GetCurrentIdleClipLenght(){
+	private float GetCurrentIdleClipLength(){
 		// Divided by speed so the wait covers one full playback. A clip of 2 s at speed 0.5 waits
 		// 4 s.
 		return allAnimationClips[currentIdleClipIndex].length / animatorController.speed;

@@ -25,7 +25,7 @@ public class T02000_AfterTutorialStep : TutorialStepBase
         if (Input.anyKey && !isTriggered)
         {
             isTriggered = true;
-            GameObject.Find("RoomZoomButton").GetComponent<ZoomButton>().ZoomOut(0.34f);
+            GameObject.Find("RoomZoomButton").GetComponent<ZoomButton>().ZoomOut(CameraManager.DEFAULT_TRANSITION_DURATION);
 
             afterUI.SetActive(true);
             OnLogicallyCompleted();

@@ -146,12 +146,11 @@ public class TemporaryBoostController : MonoBehaviour {
 		sumPercentage = Mathf.Min (sumPercentage, BOOST_MAX_PERCENTAGE);
 
 		// Duration comes from the new boost only; the old one's remaining time is dropped.
-		TemporaryBoostState boostState = new TemporaryBoostState(
+		return new TemporaryBoostState(
 			oldBoost.TargetParameter, 
 			sumPercentage, 
 			newBoost.Duration
 		);
-		return boostState;
 	}
 	
 	void RegisterAndDisplayBoost (TemporaryBoostState boost, Vector3 widgetAnimationStartPosition, bool boostAlreadyExistsWithTargetParameter) {

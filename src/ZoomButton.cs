@@ -17,7 +17,7 @@ public class ZoomButton : MonoBehaviour {
     /// -1 means zoomed out; any other value is an index into zoomCameras.
     /// </summary>
     private int currentCameraIndex = -1;
-    private AudioSource currenctAudioSource;
+    private AudioSource currentAudioSource;
     public delegate void TransitionedToZoomCamera();
     public delegate void ZoomedOut();
     public const float ZOOM_IN_TIME = 1f;
@@ -46,14 +46,14 @@ public class ZoomButton : MonoBehaviour {
     }
 
     private void StopLoopSound() {
-        if(currenctAudioSource) {
-            AudioManager.StopStoppableSound(currenctAudioSource);
-            currenctAudioSource = null;
+        if(currentAudioSource) {
+            AudioManager.StopStoppableSound(currentAudioSource);
+            currentAudioSource = null;
         }
     }
 
     public void TransitionToNextView() {
-        TransitionToNextView(0.34f);
+        TransitionToNextView(CameraManager.DEFAULT_TRANSITION_DURATION);
     }
 
     /// <summary>
@@ -75,7 +75,7 @@ public class ZoomButton : MonoBehaviour {
     }
 
     public void TransitionToView(int id) {
-        TransitionToView(id, 0.34f);
+        TransitionToView(id, CameraManager.DEFAULT_TRANSITION_DURATION);
     }
 
     /// <summary>
@@ -95,7 +95,7 @@ public class ZoomButton : MonoBehaviour {
     /// Open popups are closed before the camera tween starts, and listeners are told only after the
     /// loop sound has been switched.
     /// </summary>
-    private void TransitionToZoomCamera(Camera selectedZoomCamera, float transitionDuration = 0.34f) {
+    private void TransitionToZoomCamera(Camera selectedZoomCamera, float transitionDuration = CameraManager.DEFAULT_TRANSITION_DURATION) {
         Popup.CloseAllPopups();
         CameraManager.TweenToTargetCamera(selectedZoomCamera, transitionDuration);
         StartLoopSoundOnCamera(selectedZoomCamera);
@@ -108,11 +108,11 @@ public class ZoomButton : MonoBehaviour {
     /// The special camera is never stored in currentCameraIndex, so a later TransitionToNextView
     /// still moves on from the last regular camera.
     /// </summary>
-    private void TransitionToSpecialZoomCamera(float transitionDuration = 0.34f) {
+    private void TransitionToSpecialZoomCamera(float transitionDuration = CameraManager.DEFAULT_TRANSITION_DURATION) {
         TransitionToZoomCamera(specialZoomCamera, transitionDuration);
     }
 
-    public void ZoomOut(float transitionDuration = 0.34f) {
+    public void ZoomOut(float transitionDuration = CameraManager.DEFAULT_TRANSITION_DURATION) {
         CameraManager.TransitionToCurrentGameViewCamera(transitionDuration);
         // Reset comes after the tween begins so that the index is back at -1 before onZoomedOut
         // listeners run.
@@ -121,17 +121,17 @@ public class ZoomButton : MonoBehaviour {
         onZoomedOut();
     }
 
-    private void StartLoopSoundOnCamera(Camera cameraGO) {
-        AudioClipPlayer clipPlayer = cameraGO.GetComponent<AudioClipPlayer>();
+    private void StartLoopSoundOnCamera(Camera zoomCamera) {
+        AudioClipPlayer clipPlayer = zoomCamera.GetComponent<AudioClipPlayer>();
         if (clipPlayer) {
             AudioClip clip = clipPlayer.audioClip;
             if (clip) {
                 // The same clip is left playing across camera switches so the loop does not
                 // restart. A camera with no AudioClipPlayer or no clip leaves the previous loop
                 // running.
-                if (currenctAudioSource == null || currenctAudioSource.clip != clip) {
+                if (currentAudioSource == null || currentAudioSource.clip != clip) {
                     StopLoopSound();
-                    currenctAudioSource = AudioManager.PlayStoppableSound(clip, true, 1f, 0f);
+                    currentAudioSource = AudioManager.PlayStoppableSound(clip, true, 1f, 0f);
                 }
             }
         }
@@ -149,13 +149,13 @@ public class ZoomButton : MonoBehaviour {
     private IEnumerator ZoomInAndOutAnimated(int zoomCameraId, bool useSpecialZoomCamera = false) {
         CutsceneController.instance.StartCutscene(true);
         if(useSpecialZoomCamera) {
-            TransitionToSpecialZoomCamera(1f);
+            TransitionToSpecialZoomCamera(ZOOM_IN_TIME);
         } else {
-            TransitionToView(zoomCameraId, 1f);
+            TransitionToView(zoomCameraId, ZOOM_IN_TIME);
         }
         yield return new WaitForSeconds(ZOOMED_IN_WAIT_TIME);
-        ZoomOut(1f);
-        yield return new WaitForSeconds(1f);
+        ZoomOut(ZOOM_OUT_TIME);
+        yield return new WaitForSeconds(ZOOM_OUT_TIME);
         CutsceneController.instance.StopCutscene();
     }
 }
