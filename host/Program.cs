@@ -48,28 +48,28 @@ public static class Program
 
 	static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
 
-	static void Run(string[] w)
+	static void Run(string[] words)
 	{
-		switch (w[0])
+		switch (words[0])
 		{
-			case "wait": Engine.Advance(Number(w[1])); break;
-			case "sleep": Thread.Sleep((int)(Number(w[1]) * 1000)); Engine.Step(); break;
+			case "wait": Engine.Advance(Number(words[1])); break;
+			case "sleep": Thread.Sleep((int)(Number(words[1]) * 1000)); Engine.Step(); break;
 			case "pause": Engine.Pause(true); Engine.Step(); break;
 			case "resume": Engine.Pause(false); Engine.Step(); break;
-			case "tap": Touch(w[1], 0, 0, 0); break;
-			case "hold": Touch(w[1], Number(w[2]), 0, 0); break;
-			case "drag": Touch(w[1], 0.5f, Number(w[2]), Number(w[3])); break;
+			case "tap": Touch(words[1], 0, 0, 0); break;
+			case "hold": Touch(words[1], Number(words[2]), 0, 0); break;
+			case "drag": Touch(words[1], 0.5f, Number(words[2]), Number(words[3])); break;
 			case "key":
-				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1]);
+				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1]);
 				Engine.KeyDown(key); Engine.Step(); Engine.KeyUp(key); Engine.Step();
 				break;
 			case "click":
-				Button button = Find(w[1]).GetComponent<Button>();
-				if (!button.Press()) Console.WriteLine("host: " + w[1] + " can't be pressed");
+				Button button = Find(words[1]).GetComponent<Button>();
+				if (!button.Press()) Console.WriteLine("host: " + words[1] + " can't be pressed");
 				Engine.Step();
 				break;
 			case "screen": Screen(); break;
-			default: Console.WriteLine("host: unknown command " + w[0]); break;
+			default: Console.WriteLine("host: unknown command " + words[0]); break;
 		}
 	}
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Rules the jobs rest on, called directly where no scene is needed.</summary>
+/// <summary>BigInteger, GeneralData and HashUtils rules, called directly where no scene is needed.</summary>
 [Collection("console")]
 public class RuleTests
 {

@@ -5,7 +5,7 @@ using Xunit;
 
 /// <summary>The prestige building: upgrades and their cutscenes, the zoom cinematic, the end, the next playthrough, replays, the reminder.</summary>
 [Collection("console")]
-public class PrestigeJobsTests
+public class PrestigePlayTests
 {
 	const string Double = "click DoubleCoinsButton";
 	const string Settings = "button Canvas/GeneralView/SettingsButton ";

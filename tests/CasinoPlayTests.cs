@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>Characters, gambling, room life and temporary boosts, played through the host.</summary>
-public class CasinoJobsTests
+public class CasinoPlayTests
 {
 	[Fact]
 	public void HiringAndUpgradingChargeCoinsAndRaiseIncomeAndLuck()

@@ -4,7 +4,7 @@ using Xunit;
 /// Rooms, coins and projects played from a new save. The clock is simulated, so the passive income
 /// between two screens is known: 9 coins a second from the four default characters, paid at x.3 s.
 /// </summary>
-public class RoomJobsTests
+public class RoomPlayTests
 {
 	const string Start = "wait 5";
 
